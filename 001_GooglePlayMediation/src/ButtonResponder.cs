@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyMobile;
 using UnityEngine.SceneManagement;
 
 public class ButtonResponder : ButtonListener 
@@ -77,11 +76,11 @@ public class ButtonResponder : ButtonListener
 		// Menu, level and restore buttons stay disabled while a purchase or a level selection
 		// animation is running.
 		if (buttonNumber == 2 || buttonNumber == 5 || buttonNumber == 6) {
-			if ( IxroRo.purchaseFlag == 1 || ( LevelSelection.agent!=null && LevelSelection.agent.animationFlag == 1 ) )
+			if ( JCBridge.purchaseFlag == 1 || ( LevelSelection.agent!=null && LevelSelection.agent.animationFlag == 1 ) )
 			{
 				isEnabled  = false;
 			}
-			if ( IxroRo.purchaseFlag == 0 )
+			if ( JCBridge.purchaseFlag == 0 )
 			{
 				if( LevelSelection.agent!=null )
 				{

@@ -71,7 +71,7 @@ public class ButtonResponderPause: ButtonListener {
 		if(GamePlay.agent.isPaused==0)
 		{
 			pauseTheGame();
-			if(PlayerPrefs.GetInt("AdsRemoved")==0)
+			if(PlayerPrefs.GetInt("adsRemoved")==0)
 			{
 				JCBridge.LaunchAdInterstitial ();
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyMobile;
 using UnityEngine.SceneManagement;
 
 using UnityEngine.UI;
@@ -50,11 +49,11 @@ public class ButtonResponder_Shop : ButtonListener
 	
 	public override void OnUpdate()
 	{
-		if ( IxroRo.purchaseFlag == 1 )
+		if ( JCBridge.purchaseFlag == 1 )
 		{
 			isEnabled  = false;
 		}
-		if ( IxroRo.purchaseFlag == 0)
+		if ( JCBridge.purchaseFlag == 0)
 		{
 			{
 				isEnabled = true;

@@ -59,7 +59,7 @@ public class CrashedAlert : MonoBehaviour
 			crashAlert.gameObject.SetActive(true);
 			Camera.main.gameObject.GetComponent<AudioListener>().enabled=false;
 			GamePlay.player.OffAnimations();
-			if(PlayerPrefs.GetInt("AdsRemoved")==0)
+			if(PlayerPrefs.GetInt("adsRemoved")==0)
 			{
 				JCBridge.LaunchAdInterstitial ();
 			}

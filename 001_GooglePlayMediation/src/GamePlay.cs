@@ -328,6 +328,7 @@ public class GamePlay : MonoBehaviour {
             if (t.GetChild(0).tag == "Coin") {
                 Destroy(t.gameObject);
             }
+            else for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).tag == "Coin") totalCoins++;
         }
         for (i = 0; i < totalCheckpoints; i++) {
             // Checkpoints are spaced the same way. They exist only in mode 2, because Awake sets
@@ -341,7 +342,7 @@ public class GamePlay : MonoBehaviour {
             AdsRemover.agent.hideRemoveAdsButton();
         }
         StartCoroutine(delayedCall());
-        PlayerPrefs.GetInt("AdsRemoved");
+        PlayerPrefs.GetInt("adsRemoved");
         cam = GetComponent<Camera>();
         isAccelerate = false;
 

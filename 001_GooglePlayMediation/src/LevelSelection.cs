@@ -106,6 +106,8 @@ public class LevelSelection : MonoBehaviour
         gameType = PlayerPrefs.GetInt("GameType");
         if (gameType == 1)
             gameTypeLevelName = "LevelRank_";
+        else if (gameType == 2)
+            gameTypeLevelName = "CheckpointLevelRank";
         else if (gameType == 3)
             gameTypeLevelName = "HPLevelRank";
         else if (gameType == 4)

@@ -40,13 +40,13 @@ public class LevelsManager : MonoBehaviour {
     void Awake()
     {
         int highestLvl = 0;
-        // Highest level, 1..30, whose rank key is non-zero; 0 if none, which places the strip at
+        // Highest level, 1..30, whose rank key is not -1 (open); 0 if none, which places the strip at
         // +600 until clamped.
         if (PlayerPrefs.GetInt("GameType") == 1)
         {
             for (int i = 1; i <= 30; i++)
             {
-                if (PlayerPrefs.GetInt("LevelRank" + i) != 0)
+                if (PlayerPrefs.GetInt("LevelRank_" + i) != -1)
                     highestLvl = i;
             }
             heading.text = "Select Rally Race Level";
@@ -56,7 +56,7 @@ public class LevelsManager : MonoBehaviour {
         {
             for (int i = 1; i <= 30; i++)
             {
-                if (PlayerPrefs.GetInt("CheckpointLevelRank" + i) != 0)
+                if (PlayerPrefs.GetInt("CheckpointLevelRank" + i) != -1)
                     highestLvl = i;
             }
             heading.text = "Select Knock-Out Race Level";
@@ -66,7 +66,7 @@ public class LevelsManager : MonoBehaviour {
         {
             for (int i = 1; i <= 30; i++)
             {
-                if (PlayerPrefs.GetInt("HPLevelRank" + i) != 0)
+                if (PlayerPrefs.GetInt("HPLevelRank" + i) != -1)
                     highestLvl = i;
             }
             heading.text = "Select Cop Pursuit Level";
@@ -76,7 +76,7 @@ public class LevelsManager : MonoBehaviour {
         {
             for (int i = 1; i <= 30; i++)
             {
-                if (PlayerPrefs.GetInt("SCLevelRank" + i) != 0)
+                if (PlayerPrefs.GetInt("SCLevelRank" + i) != -1)
                     highestLvl = i;
             }
             heading.text = "Select Smash & Crash Level";
@@ -215,7 +215,7 @@ public class LevelsManager : MonoBehaviour {
             theme.texture = themeTextures[currentTheme - 1];
             if (PlayerPrefs.GetInt("GameType") == 1)
             {
-                if (PlayerPrefs.GetInt("LevelRank" + currentTheme) == 0 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
+                if (PlayerPrefs.GetInt("LevelRank_" + currentTheme) == -1 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
                 {
                     themeLock.gameObject.SetActive(true);
                 }
@@ -226,7 +226,7 @@ public class LevelsManager : MonoBehaviour {
             }
             else if (PlayerPrefs.GetInt("GameType") == 2)
             {
-                if (PlayerPrefs.GetInt("CheckpointLevelRank" + currentTheme) == 0 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
+                if (PlayerPrefs.GetInt("CheckpointLevelRank" + currentTheme) == -1 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
                 {
                     themeLock.gameObject.SetActive(true);
                 }
@@ -237,7 +237,7 @@ public class LevelsManager : MonoBehaviour {
             }
             else if (PlayerPrefs.GetInt("GameType") == 3)
             {
-                if (PlayerPrefs.GetInt("HPLevelRank" + currentTheme) == 0 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
+                if (PlayerPrefs.GetInt("HPLevelRank" + currentTheme) == -1 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
                 {
                     themeLock.gameObject.SetActive(true);
                 }
@@ -249,7 +249,7 @@ public class LevelsManager : MonoBehaviour {
             }
             else if (PlayerPrefs.GetInt("GameType") == 4)
             {
-                if (PlayerPrefs.GetInt("SCLevelRank" + currentTheme) == 0 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
+                if (PlayerPrefs.GetInt("SCLevelRank" + currentTheme) == -1 || PlayerPrefs.GetInt("FreshLevelUnlocked") == currentTheme)
                 {
                     themeLock.gameObject.SetActive(true);
                 }

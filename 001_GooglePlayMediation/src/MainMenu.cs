@@ -80,7 +80,7 @@ public class MainMenu : MonoBehaviour
          AdsRemover.agent.hideRemoveAdsButton();
          AdsRemover.agent.showRemoveAdsButtonLeft();
       }
-      if (PlayerPrefs.GetInt("AdsRemoved") == 0)
+      if (PlayerPrefs.GetInt("adsRemoved") == 0)
          PlayerPrefs.SetInt("DisplayShop", 0);
       animateTitle();
       if (SoundBase.Instance != null)

@@ -195,7 +195,7 @@ public class RaceComplete : MonoBehaviour {
 		// Strips are 1-based by rank, so index rank-1. Rank 16 uses strip 15.
 		imgStrips [playerRank - 1].color = new Color(70f/255,70f/255,70f/255); 
 
-		if (PlayerPrefs.GetInt ("AdsRemoved") == 0)
+		if (PlayerPrefs.GetInt ("adsRemoved") == 0)
 		{
 			JCBridge.LaunchAdInterstitial(); 
 		}

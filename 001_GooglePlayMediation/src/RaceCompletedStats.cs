@@ -130,43 +130,43 @@ public class RaceCompletedStats : MonoBehaviour {
 		// its own set of keys.
 		if(rank <= 3) {
 			if(GamePlay.agent.gameType == 1) {
-				// Stored rank values: 0 means the level is locked, -1 means it is unlocked with no
+				// Stored rank values: -1 means the level is locked, 0 means it is unlocked with no
 				// rank yet, and a positive value is the best rank so far. A lower rank replaces a
 				// higher one.
-				if(PlayerPrefs.GetInt("LevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == -1 || PlayerPrefs.GetInt("LevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
-					PlayerPrefs.SetInt("LevelRank" + PlayerPrefs.GetInt("SelectedLevel"), rank);
+				if(PlayerPrefs.GetInt("LevelRank_" + PlayerPrefs.GetInt("SelectedLevel")) == 0 || PlayerPrefs.GetInt("LevelRank_" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
+					PlayerPrefs.SetInt("LevelRank_" + PlayerPrefs.GetInt("SelectedLevel"), rank);
 				}
-				// The next level opens only if it is still locked (0). It becomes -1, unlocked and
+				// The next level opens only if it is still locked (-1). It becomes 0, unlocked and
 				// unranked, so replaying an already open level never resets its best rank.
-				if(PlayerPrefs.GetInt("LevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == 0) {
-					PlayerPrefs.SetInt("LevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), -1);
+				if(PlayerPrefs.GetInt("LevelRank_" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == -1) {
+					PlayerPrefs.SetInt("LevelRank_" + (PlayerPrefs.GetInt("SelectedLevel") + 1), 0);
 					PlayerPrefs.SetInt("FreshLevelUnlocked", PlayerPrefs.GetInt("SelectedLevel") + 1);
 				} 
-				print("LevelRank" + PlayerPrefs.GetInt("SelectedLevel") + ": " + rank);
+				print("LevelRank_" + PlayerPrefs.GetInt("SelectedLevel") + ": " + rank);
 			} else if(GamePlay.agent.gameType == 2) {
-				if(PlayerPrefs.GetInt("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == -1 || PlayerPrefs.GetInt("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
+				if(PlayerPrefs.GetInt("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == 0 || PlayerPrefs.GetInt("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
 					PlayerPrefs.SetInt("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel"), rank);
 				}
-				if(PlayerPrefs.GetInt("CheckpointLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == 0) {
-					PlayerPrefs.SetInt("CheckpointLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), -1);
+				if(PlayerPrefs.GetInt("CheckpointLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == -1) {
+					PlayerPrefs.SetInt("CheckpointLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), 0);
 					PlayerPrefs.SetInt("FreshLevelUnlocked", PlayerPrefs.GetInt("SelectedLevel") + 1);
 				} 
 				print("CheckpointLevelRank" + PlayerPrefs.GetInt("SelectedLevel") + ": " + rank);
 			} else if(GamePlay.agent.gameType == 3) {
-				if(PlayerPrefs.GetInt("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == -1 || PlayerPrefs.GetInt("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
+				if(PlayerPrefs.GetInt("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == 0 || PlayerPrefs.GetInt("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
 					PlayerPrefs.SetInt("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel"), rank);
 				}
-				if(PlayerPrefs.GetInt("HPLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == 0) {
-					PlayerPrefs.SetInt("HPLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), -1);
+				if(PlayerPrefs.GetInt("HPLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == -1) {
+					PlayerPrefs.SetInt("HPLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), 0);
 					PlayerPrefs.SetInt("FreshLevelUnlocked", PlayerPrefs.GetInt("SelectedLevel") + 1);
 				} 
 				print("HPLevelRank" + PlayerPrefs.GetInt("SelectedLevel") + ": " + rank);
 			} else if(GamePlay.agent.gameType == 4) {
-				if(PlayerPrefs.GetInt("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == -1 || PlayerPrefs.GetInt("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
+				if(PlayerPrefs.GetInt("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) == 0 || PlayerPrefs.GetInt("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel")) > rank) {
 					PlayerPrefs.SetInt("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel"), rank);
 				}
-				if(PlayerPrefs.GetInt("SCLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == 0) {
-					PlayerPrefs.SetInt("SCLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), -1);
+				if(PlayerPrefs.GetInt("SCLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1)) == -1) {
+					PlayerPrefs.SetInt("SCLevelRank" + (PlayerPrefs.GetInt("SelectedLevel") + 1), 0);
 					PlayerPrefs.SetInt("FreshLevelUnlocked", PlayerPrefs.GetInt("SelectedLevel") + 1);
 				} 
 				print("SCLevelRank" + PlayerPrefs.GetInt("SelectedLevel") + ": " + rank);
@@ -478,9 +478,9 @@ public class RaceCompletedStats : MonoBehaviour {
 
 		yield return new WaitForSeconds(1f);
 
-		// The interstitial is shown only when AdsRemoved is 0, and it opens before the fuel points
+		// The interstitial is shown only when adsRemoved is 0, and it opens before the fuel points
 		// are counted.
-		if(PlayerPrefs.GetInt("AdsRemoved") == 0) JCBridge.LaunchAdInterstitial();
+		if(PlayerPrefs.GetInt("adsRemoved") == 0) JCBridge.LaunchAdInterstitial();
 		// The cast applies to fuel before the division, so this is integer division. For example,
 		// fuel 73 gives 73/10 = 7 points, and fuel below 10 gives none.
 		finalScore += (int)GamePlay.agent.fuel/10;
@@ -618,7 +618,7 @@ public class RaceCompletedStats : MonoBehaviour {
 		if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.whooshSound);
 		yield return new WaitForSeconds(1f);
 
-		if(PlayerPrefs.GetInt("AdsRemoved") == 0) JCBridge.LaunchAdInterstitial();
+		if(PlayerPrefs.GetInt("adsRemoved") == 0) JCBridge.LaunchAdInterstitial();
 		finalScore += (int)GamePlay.agent.fuel/10;
 		for(int i=1; i<=(int)GamePlay.agent.fuel/10; i++) {
 			score_3.text = "" + i;
@@ -740,7 +740,7 @@ public class RaceCompletedStats : MonoBehaviour {
 		if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.whooshSound);
 		yield return new WaitForSeconds(1f);
 
-		if(PlayerPrefs.GetInt("AdsRemoved") == 0) JCBridge.LaunchAdInterstitial();
+		if(PlayerPrefs.GetInt("adsRemoved") == 0) JCBridge.LaunchAdInterstitial();
 		// One point per whole second of gameTime. For example, 47.8 counts 47.
 		finalScore += (int)GamePlay.agent.gameTime;
 		for(int i=1; i<=(int)GamePlay.agent.gameTime; i++) {
@@ -858,7 +858,7 @@ public class RaceCompletedStats : MonoBehaviour {
 		if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.whooshSound);
 		yield return new WaitForSeconds(1f);
 
-		if(PlayerPrefs.GetInt("AdsRemoved") == 0) JCBridge.LaunchAdInterstitial();
+		if(PlayerPrefs.GetInt("adsRemoved") == 0) JCBridge.LaunchAdInterstitial();
 		finalScore += (int)GamePlay.agent.gameTime;
 		for(int i=1; i<=(int)GamePlay.agent.gameTime; i++) {
 			score_3.text = "" + i;

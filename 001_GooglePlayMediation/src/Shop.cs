@@ -50,6 +50,7 @@ public class Shop : MonoBehaviour {
 
 					print ("purchase unsuccesful...");
 				}
+			else addThisCoinPack (JCBridge.inAppResponse);
 
 			JCBridge.purchaseFlag = 0;
 			JCBridge.inAppResponse = 0;

@@ -1,0 +1,11 @@
+// Stands in for the Unity engine's event-system part: only UIBehaviour, the base of the UI components.
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive()
+		{
+			return enabled && gameObject.activeInHierarchy;
+		}
+	}
+}

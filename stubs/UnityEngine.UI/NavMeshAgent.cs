@@ -1,0 +1,47 @@
+// Stands in for the Unity engine's navigation part: the agent moves its transform straight toward its destination (no navmesh).
+namespace UnityEngine.AI
+{
+	public class NavMeshAgent : MonoBehaviour
+	{
+		public float speed = 3.5f;
+		public float stoppingDistance;
+		public bool isStopped;
+		public bool updateRotation = true;
+		Vector3 target;
+		bool hasTarget;
+
+		public Vector3 destination
+		{
+			get { return hasTarget ? target : transform.position; }
+			set { SetDestination(value); }
+		}
+
+		public bool hasPath { get { return hasTarget; } }
+
+		public float remainingDistance { get { return hasTarget ? (target - transform.position).magnitude : 0f; } }
+
+		public bool SetDestination(Vector3 target)
+		{
+			this.target = target;
+			hasTarget = true;
+			return true;
+		}
+
+		public void ResetPath() { hasTarget = false; }
+
+		void Update()
+		{
+			if (!hasTarget || isStopped)
+				return;
+			Vector3 to = target - transform.position;
+			float dist = to.magnitude;
+			if (dist <= stoppingDistance || dist <= 0f)
+				return;
+			float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
+			Vector3 dir = to / dist;
+			transform.position = transform.position + dir * step;
+			if (updateRotation && (dir.x != 0f || dir.z != 0f))
+				transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0f, dir.z));
+		}
+	}
+}

@@ -1,0 +1,210 @@
+// Stands in for the Unity engine: Transform and RectTransform (hierarchy, local and world placement).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform _parent;
+		internal List<Transform> children = new List<Transform>();
+		internal Vector3 _localPosition = Vector3.zero;
+		internal Quaternion _localRotation = Quaternion.identity;
+		internal Vector3 _localScale = Vector3.one;
+
+		// ---- hierarchy ----
+		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == this) return;
+			for (Transform a = p; a != null; a = a._parent) if (a == this) return;
+			bool wasActive = gameObject.activeInHierarchy;
+			Vector3 pos = position, scale = lossyScale;
+			Quaternion rot = rotation;
+			if (_parent != null) _parent.children.Remove(this);
+			_parent = p;
+			if (p != null) { p.children.Add(this); gameObject.persistent = false; }
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+				_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+			}
+			bool nowActive = gameObject.activeInHierarchy;
+			if (!wasActive && nowActive) EngineHost.Activated(gameObject);
+			else if (wasActive && !nowActive) EngineHost.Deactivated(gameObject);
+		}
+		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index)
+		{
+			if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+			return children[index];
+		}
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children)
+					if (c.name == part) { next = c; break; }
+				if (next == null) return null;
+				t = next;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
+		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
+		public void SetSiblingIndex(int i)
+		{
+			if (_parent == null) return;
+			_parent.children.Remove(this);
+			_parent.children.Insert(Mathf.Clamp(i, 0, _parent.children.Count), this);
+		}
+		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+		public void SetAsFirstSibling() { SetSiblingIndex(0); }
+		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+		// ---- placement ----
+		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value.Normalized(); } }
+		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
+		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
+			set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
+			set { _localRotation = (_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value).Normalized(); }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale
+		{
+			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
+		}
+		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 v = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
+			return _parent == null ? v : _parent.TransformPoint(v);
+		}
+		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = _parent == null ? p : _parent.InverseTransformPoint(p);
+			v = Quaternion.Inverse(_localRotation) * (v - _localPosition);
+			return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
+		}
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
+
+		public void Translate(Vector3 t) { Translate(t, Space.Self); }
+		public void Translate(Vector3 t, Space space) { position += space == Space.World ? t : TransformDirection(t); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+		public void Translate(float x, float y, float z, Space space) { Translate(new Vector3(x, y, z), space); }
+		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
+
+		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+		public void Rotate(Vector3 euler, Space space)
+		{
+			Quaternion q = Quaternion.Euler(euler);
+			if (space == Space.Self) localRotation = _localRotation * q;
+			else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+		public void Rotate(Vector3 axis, float angle, Space space)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			if (space == Space.Self) localRotation = _localRotation * q;
+			else rotation = q * rotation;
+		}
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
+		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
+		public void LookAt(Vector3 point) { LookAt(point, Vector3.up); }
+		public void LookAt(Vector3 point, Vector3 worldUp)
+		{
+			Vector3 d = point - position;
+			if (d.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+
+		// Called when AddComponent<RectTransform>() replaces the plain Transform.
+		internal RectTransform MakeRect()
+		{
+			if (this is RectTransform r) return r;
+			RectTransform rt = new RectTransform();
+			rt.gameObject = gameObject;
+			rt._localPosition = _localPosition; rt._localRotation = _localRotation; rt._localScale = _localScale;
+			rt._parent = _parent;
+			if (_parent != null) _parent.children[_parent.children.IndexOf(this)] = rt;
+			rt.children = children;
+			foreach (Transform c in children) c._parent = rt;
+			children = new List<Transform>();
+			_parent = null;
+			gameObject.components[0] = rt;
+			destroyed = true;
+			return rt;
+		}
+	}
+
+	// UI placement: anchoredPosition is the local x, y (anchors and pivot in the middle, as the game's
+	// layouts assume); position is the world (screen) position used by hit tests.
+	public class RectTransform : Transform
+	{
+		public Vector2 sizeDelta = new Vector2(100, 100);
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(_localPosition.x, _localPosition.y); }
+			set { _localPosition = new Vector3(value.x, value.y, _localPosition.z); }
+		}
+		public Vector3 anchoredPosition3D
+		{
+			get { return _localPosition; }
+			set { _localPosition = value; }
+		}
+		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+			set { Vector2 max = offsetMax; sizeDelta = max - value; anchoredPosition = value + Vector2.Scale(sizeDelta, pivot); }
+		}
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+			set { Vector2 min = offsetMin; sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(sizeDelta, pivot); }
+		}
+		public void SetSizeWithCurrentAnchors(int axis, float size) { if (axis == 0) sizeDelta.x = size; else sizeDelta.y = size; }
+	}
+
+	public class UnityException : Exception { public UnityException(string m) : base(m) { } }
+}
