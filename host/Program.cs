@@ -41,13 +41,16 @@ public static class HostShell
 	public static string PrefsFile;
 	// Frames run after launch and after a `scene` command, so every Start has run before the next command.
 	public const int SettleFrames = 3;
+	public const int AfterClickFrames = 2;
 
 	// Registers the scenes, loads the prefs file if any, loads MainMenu and runs a few frames.
 	public static void Start(string prefsFile)
 	{
 		PrefsFile = prefsFile;
+		// As in the engine, an exception in a game script is printed and the frame goes on.
+		EngineHost.ThrowErrors = false;
 		HostScenes.RegisterAll();
-		if (PrefsFile != null && File.Exists(PrefsFile))
+		if (PrefsFile != null)
 			PlayerPrefs.LoadFile(PrefsFile);
 		EngineHost.LoadScene("MainMenu");
 		EngineHost.Frame(SettleFrames);
@@ -83,8 +86,18 @@ public static class HostShell
 						EngineHost.Frame(n);
 					break;
 				case "click":
-					Click(rest);
+				{
+					// click NAME [N]: the Nth active object of that name (1 = the first), e.g. one of several clones.
+					int nth = 1;
+					string name = rest;
+					int sp = rest.LastIndexOf(' ');
+					if (sp > 0 && int.TryParse(rest.Substring(sp + 1), out nth) && nth >= 1)
+						name = rest.Substring(0, sp).Trim();
+					else
+						nth = 1;
+					Click(name, nth);
 					break;
+				}
 				case "swipe":
 					float dx;
 					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out dx))
@@ -128,6 +141,8 @@ public static class HostShell
 				case "scene":
 					if (rest.Length == 0)
 						Error("scene needs a scene name");
+					else if (!new List<string>(EngineHost.SceneNames).Contains(rest))
+						Error("no scene named '" + rest + "' (" + string.Join(", ", EngineHost.SceneNames) + ")");
 					else
 					{
 						EngineHost.LoadScene(rest);
@@ -156,7 +171,8 @@ public static class HostShell
 			Error("saving prefs: " + e.Message);
 		}
 		Console.Out.Flush();
-		return keepGoing;
+		// The game may quit itself (Application.Quit).
+		return keepGoing && !EngineHost.QuitRequested;
 	}
 
 	public static void Error(string message)
@@ -164,12 +180,12 @@ public static class HostShell
 		Console.WriteLine("error: " + message);
 	}
 
-	// The first active object with that name, or null.
-	public static GameObject FindActive(string name)
+	// The nth (1-based) active object with that name in creation order, or null.
+	public static GameObject FindActive(string name, int nth = 1)
 	{
 		foreach (GameObject go in EngineHost.AllObjects)
 		{
-			if (go != null && go.name == name && go.activeInHierarchy)
+			if (go != null && go.name == name && go.activeInHierarchy && --nth == 0)
 				return go;
 		}
 		return null;
@@ -177,19 +193,23 @@ public static class HostShell
 
 	// A UI Button runs its onClick and then one frame (a load it asks for happens at that frame's end).
 	// A ButtonListener gets a mouse press at its RectTransform position: down, a frame, up, a frame.
-	public static bool Click(string name)
+	// Both are followed by AfterClickFrames more, so a scene the click loads has run its Start.
+	public static bool Click(string name, int nth = 1)
 	{
-		GameObject go = FindActive(name);
+		GameObject go = FindActive(name, nth);
 		if (go == null)
 		{
-			Error(EngineHost.FindAny(name) != null ? "'" + name + "' is not active" : "no object named '" + name + "'");
+			if (nth > 1 && FindActive(name) != null)
+				Error("there are fewer than " + nth + " active objects named '" + name + "'");
+			else
+				Error(EngineHost.FindAny(name) != null ? "'" + name + "' is not active" : "no object named '" + name + "'");
 			return false;
 		}
 		Button button = go.GetComponent<Button>();
 		if (button != null)
 		{
 			button.onClick.Invoke();
-			EngineHost.Frame(1);
+			EngineHost.Frame(1 + AfterClickFrames);
 			return true;
 		}
 		if (go.GetComponent<ButtonListener>() != null)
@@ -204,7 +224,7 @@ public static class HostShell
 			EngineHost.MouseDown();
 			EngineHost.Frame(1);
 			EngineHost.MouseUp();
-			EngineHost.Frame(1);
+			EngineHost.Frame(1 + AfterClickFrames);
 			return true;
 		}
 		Error("'" + name + "' is neither a Button nor a ButtonListener");
@@ -251,14 +271,15 @@ public static class HostShell
 	}
 
 	// The active scene's name, then every Text and TextMesh on an active object, as name: text.
-	// A Text whose component is switched off (a blink) is marked (hidden); a coloured Text shows its colour.
+	// Objects scaled to zero (closed pop-ups) are left out; a Text whose component is switched off
+	// (a blink) is marked (hidden); a Text coloured other than white shows its colour.
 	public static List<string> Show()
 	{
 		List<string> lines = new List<string>();
-		lines.Add("scene: " + Application.loadedLevelName);
+		lines.Add("scene: " + EngineHost.ActiveSceneName);
 		foreach (GameObject go in EngineHost.AllObjects)
 		{
-			if (go == null || !go.activeInHierarchy)
+			if (go == null || !go.activeInHierarchy || ScaledAway(go.transform))
 				continue;
 			Text t = go.GetComponent<Text>();
 			if (t != null)
@@ -270,6 +291,13 @@ public static class HostShell
 		return lines;
 	}
 
+	// An object scaled to zero on x or y (a closed pop-up) cannot be seen.
+	static bool ScaledAway(Transform t)
+	{
+		Vector3 s = t.lossyScale;
+		return s.x == 0 || s.y == 0;
+	}
+
 	static string OneLine(string s)
 	{
 		return (s ?? "").Replace("\r", "").Replace("\n", " / ");
@@ -277,6 +305,7 @@ public static class HostShell
 
 	static string ColourNote(Color c)
 	{
+		c.a = 1f;
 		if (c == Color.white)
 			return "";
 		if (c == Color.green)
@@ -288,14 +317,20 @@ public static class HostShell
 		return string.Format(CultureInfo.InvariantCulture, " [{0:0.##},{1:0.##},{2:0.##}]", c.r, c.g, c.b);
 	}
 
-	// Every saved key and value, in the prefs file's own format.
+	// Every saved key and value as KEY = value (read back from the prefs file format: kind, key, value).
 	public static List<string> Prefs()
 	{
 		string tmp = Path.GetTempFileName();
 		try
 		{
 			PlayerPrefs.SaveFile(tmp);
-			return new List<string>(File.ReadAllLines(tmp));
+			List<string> lines = new List<string>();
+			foreach (string l in File.ReadAllLines(tmp))
+			{
+				string[] p = l.Split('\t');
+				lines.Add(p.Length == 3 ? p[1] + " = " + p[2] : l);
+			}
+			return lines;
 		}
 		finally
 		{

@@ -60,6 +60,8 @@ public static partial class RaceScenes
 		gp.isRemote = false;
 		gp.animateCamera = true;
 		gp.rotateCamera = true;
+		// 15 rivals (lap races hand them the 15 names picked for the review); chase and smash
+		// replace the count and the laps in Start. Knock-out has three checkpoints a lap.
 		gp.totalOpponents = 15;
 		gp.totalLaps = 2;
 		gp.totalCheckpoints = 3;
@@ -95,6 +97,7 @@ public static partial class RaceScenes
 		gp.finishArch = gp.lapArch.Find("FinishArch");
 		gp.skyMaterial = skyMaterial;
 		gp.winEffect = BuildEffectPrefab("WinEffect");
+		// The road's edges (rails); the four starting lanes are at x -15.5, -5.5, 4.5 and 14.5.
 		gp.minX = -17f;
 		gp.maxX = 17f;
 		gp.helpAlert = hud.helpAlert;
