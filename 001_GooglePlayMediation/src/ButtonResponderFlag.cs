@@ -34,7 +34,7 @@ public class ButtonResponderFlag : ButtonListener {
 	public override void OnButtonClicked () {
         print(GUIEvents.isAlertActived);
 		// Clicks are ignored while a GUIEvents alert is showing.
-		isEnabled = (GUIEvents.isAlertActived == 0) ? true : false;
+		bool isEnabled = (GUIEvents.isAlertActived == 0) ? true : false;
 
         if(isEnabled) {
             if (buttonNumber == 0) {
