@@ -109,6 +109,14 @@ public class MenuRuleTests : HostTest
 	}
 
 	[Fact]
+	public void KnockOutLevelButtonsReadKnockOutProgress_NotTheModeBefore()
+	{
+		LaunchSaved(("CheckpointLevelRank3", -1));
+		Do("click RallyButton", "click BackButton", "click KnockOutButton");
+		Assert.Equal(("Level 2 [green]", "Level 3"), (Labels()["Level2Heading"], Labels()["Level3Heading"]));
+	}
+
+	[Fact]
 	public void FreshLevelFromFourOn_StripScrollsToItBeforeItOpens()
 	{
 		LaunchSaved(Opened("LevelRank_", 2, 5).Append(("FreshLevelUnlocked", 5)).Append(("LastLevelPlayed", 4)).ToArray());
