@@ -101,8 +101,9 @@ public class RaceJobTests2 : RaceTest
 	[Fact]
 	public void Job18_HelpPopUp_SmashAndChase_HelpResumeDontShowAgain()
 	{
-		LaunchSaved(("PlaySmashAndCrash", 1), ("PlayPoliceCrash", 1));
-		Do("click SmashCrashButton", "click Level1", "frames 70");
+		// Five more rally and five more smash levels open: smash is earned now, chase on the next visit.
+		LaunchSaved(Enumerable.Range(2, 5).SelectMany(i => new[] { ("LevelRank_" + i, 0), ("SCLevelRank" + i, 0) }).ToArray());
+		Do("click AlertCloseButton", "click SmashCrashButton", "click Level1", "frames 70");
 		Assert.True(Active("HelpAlert"));
 		Assert.StartsWith("Chase Dash & Bump any car From the", TextOf("HelpText"));
 		Assert.Equal("SmashHelp", TextureOf("HelpInstruction"));
@@ -130,7 +131,7 @@ public class RaceJobTests2 : RaceTest
 		Assert.Equal(1, Game.raceStatus);
 
 		// Chase keeps its own choice: its first level still shows its help.
-		Do("click PauseButton", "click PauseLevelsButton", "click BackButton", "click PoliceChaseButton", "click Level1", "frames 70");
+		Do("click PauseButton", "click PauseLevelsButton", "click BackButton", "click AlertCloseButton", "click PoliceChaseButton", "click Level1", "frames 70");
 		Assert.Equal(3, Game.gameType);
 		Assert.True(Active("HelpAlert"));
 		Assert.StartsWith("Chase & repeated Dash and Bump into", TextOf("HelpText"));

@@ -19,23 +19,24 @@ public abstract class RaceTest : HostTest
 	static readonly string[] rankKeys = { null, "LevelRank_", "CheckpointLevelRank", "HPLevelRank", "SCLevelRank" };
 
 	// Launches and goes the menu path to the level's start: mode button, level button and, for
-	// rally, the review's StartButton. The level and a locked mode are opened with the progress the
-	// menus and results leave saved (rank 0 for an open level, PlayPoliceCrash / PlaySmashAndCrash 1
-	// once the congratulation has shown). Chase and smash show their help on levels 1-3; with
+	// rally, the review's StartButton. The level is opened with the progress the results leave saved
+	// (rank 0 for an open level); a locked mode is earned by progress (five more rally levels open
+	// smash, five more smash levels open chase), and its congratulation is closed. Chase and smash
+	// show their help on levels 1-3; with
 	// dismissHelp the help's Resume is clicked and the race is running when this returns.
 	protected void StartRace(int gameType, int level = 1, bool dismissHelp = true)
 	{
 		var prefs = new List<(string, int)>();
 		if (level > 1)
 			prefs.Add((rankKeys[gameType] + level, 0));
-		if (gameType == 3)
-			prefs.Add(("PlayPoliceCrash", 1));
-		if (gameType == 4)
-			prefs.Add(("PlaySmashAndCrash", 1));
+		if (gameType >= 3)
+			prefs.AddRange(Enumerable.Range(2, 5).Select(i => (gameType == 3 ? "SCLevelRank" + i : "LevelRank_" + i, 0)));
 		if (prefs.Count > 0)
 			LaunchSaved(prefs.ToArray());
 		else
 			Launch();
+		if (gameType >= 3)
+			Do("click AlertCloseButton");
 		Do("click " + modeButtons[gameType], "click Level" + level);
 		if (gameType == 1)
 			Do("click StartButton");
