@@ -171,8 +171,7 @@ public static class HostShell
 			Error("saving prefs: " + e.Message);
 		}
 		Console.Out.Flush();
-		// The game may quit itself (Application.Quit).
-		return keepGoing && !EngineHost.QuitRequested;
+		return keepGoing;
 	}
 
 	public static void Error(string message)

@@ -24,12 +24,10 @@ namespace GoogleMobileAds.Api
 	public class AdSize
 	{
 		public static readonly AdSize Banner = new AdSize(320, 50);
-		public int Width { get; private set; }
-		public int Height { get; private set; }
-		public AdSize(int width, int height) { Width = width; Height = height; }
+		public AdSize(int width, int height) { }
 	}
 
-	public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+	public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight }
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
@@ -80,14 +78,6 @@ namespace GoogleMobileAds.Api
 			Ads.Raise(OnAdLoaded, this, EventArgs.Empty);
 			Ads.Print("banner shown");
 		}
-
-		public void Show()
-		{
-			if (!destroyed)
-				Ads.Print("banner shown");
-		}
-
-		public void Hide() { }
 
 		public void Destroy()
 		{

@@ -8,15 +8,15 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	/// <summary>The easings the game names, plus linear and the in/out/in-out forms of their families.
+	/// <summary>The easings the game names.
 	/// easeOutExpo is the default when no easetype is given.</summary>
 	public enum EaseType
 	{
 		linear,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInBack, easeOutBack, easeInOutBack,
+		easeOutQuad,
+		easeInSine, easeOutSine,
+		easeOutExpo,
+		easeInBack, easeOutBack,
 		easeOutElastic,
 		easeSpring
 	}
@@ -244,26 +244,12 @@ public class iTween : MonoBehaviour
 		const float back = 1.70158f;
 		switch (type)
 		{
-		case EaseType.easeInQuad: return t * t;
 		case EaseType.easeOutQuad: return t * (2f - t);
-		case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 		case EaseType.easeInSine: return 1f - Mathf.Cos(t * pi / 2f);
 		case EaseType.easeOutSine: return Mathf.Sin(t * pi / 2f);
-		case EaseType.easeInOutSine: return (1f - Mathf.Cos(t * pi)) / 2f;
-		case EaseType.easeInExpo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
 		case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-		case EaseType.easeInOutExpo:
-			if (t <= 0f || t >= 1f) return t;
-			return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, 10f - 20f * t) / 2f;
 		case EaseType.easeInBack: return t * t * ((back + 1f) * t - back);
 		case EaseType.easeOutBack: { float u = t - 1f; return u * u * ((back + 1f) * u + back) + 1f; }
-		case EaseType.easeInOutBack:
-		{
-			float s = back * 1.525f;
-			if (t < 0.5f) { float u = 2f * t; return u * u * ((s + 1f) * u - s) / 2f; }
-			float w = 2f * t - 2f;
-			return (w * w * ((s + 1f) * w + s) + 2f) / 2f;
-		}
 		case EaseType.easeOutElastic:
 			// Overshoots and settles, swinging with a period of 0.3 of the tween.
 			if (t <= 0f || t >= 1f) return t;

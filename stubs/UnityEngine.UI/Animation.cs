@@ -1,12 +1,11 @@
 // Stands in for the Unity engine's legacy animation part: Animation keeps one state per clip name the code touches.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+	public enum AnimationBlendMode { Additive = 1 }
 
 	// A clip is only a name and a length (art is a placeholder).
 	public class AnimationClip : Object
@@ -39,7 +38,7 @@ namespace UnityEngine
 	}
 
 	// Play and CrossFade switch at once (no blending); an Update moves the playing states' time.
-	public class Animation : MonoBehaviour, IEnumerable
+	public class Animation : MonoBehaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -89,27 +88,10 @@ namespace UnityEngine
 			return s != null ? s.clip : clips.Find(x => x != null && x.name == name);
 		}
 
-		public int GetClipCount() { return clips.Count; }
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states)
-					if (s.enabled) return true;
-				return false;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = Find(name);
 			return s != null && s.enabled;
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(clip.name);
 		}
 
 		// Plays the named state and stops the others on its layer; an already playing state keeps its time.
@@ -132,7 +114,6 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 
 		public void Stop()
 		{
@@ -141,28 +122,6 @@ namespace UnityEngine
 				s.enabled = false;
 				s.time = 0f;
 			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
-				s.time = 0f;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return states.ToArray().GetEnumerator();
 		}
 
 		void Start()
@@ -185,7 +144,6 @@ namespace UnityEngine
 				switch (s.wrapMode)
 				{
 					case WrapMode.Loop:
-					case WrapMode.PingPong:
 						s.time = ((s.time % len) + len) % len;
 						break;
 					case WrapMode.ClampForever:

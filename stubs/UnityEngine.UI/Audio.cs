@@ -1,12 +1,10 @@
 // Stands in for the Unity engine's audio part: no sound is made, AudioSource only keeps its state.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
 		public int samples;
-		public int channels = 1;
 		public int frequency = 44100;
 
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
@@ -16,13 +14,12 @@ namespace UnityEngine
 			AudioClip c = new AudioClip();
 			c.name = name;
 			c.samples = lengthSamples;
-			c.channels = channels;
 			c.frequency = frequency;
 			return c;
 		}
 	}
 
-	// isPlaying follows Play/Stop/Pause; a clip that does not loop ends after its length.
+	// isPlaying follows Play/Stop; a clip that does not loop ends after its length.
 	public class AudioSource : MonoBehaviour
 	{
 		public AudioClip clip;
@@ -33,9 +30,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public float time;
 		bool playing;
-
-		// The clips PlayOneShot was given, oldest first (for tests; no sound is made).
-		public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
 		public bool isPlaying { get { return playing; } }
 
@@ -51,17 +45,10 @@ namespace UnityEngine
 			time = 0f;
 		}
 
-		public void Pause() { playing = false; }
-
-		public void UnPause() { playing = clip != null; }
-
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 
-		public void PlayOneShot(AudioClip c, float volumeScale)
-		{
-			if (c != null)
-				oneShots.Add(c);
-		}
+		// No sound is made.
+		public void PlayOneShot(AudioClip c, float volumeScale) { }
 
 		void Awake()
 		{

@@ -10,24 +10,12 @@ namespace UnityEngine.AI
 		Vector3 target;
 		bool hasTarget;
 
-		public Vector3 destination
-		{
-			get { return hasTarget ? target : transform.position; }
-			set { SetDestination(value); }
-		}
-
-		public bool hasPath { get { return hasTarget; } }
-
-		public float remainingDistance { get { return hasTarget ? (target - transform.position).magnitude : 0f; } }
-
 		public bool SetDestination(Vector3 target)
 		{
 			this.target = target;
 			hasTarget = true;
 			return true;
 		}
-
-		public void ResetPath() { hasTarget = false; }
 
 		void Update()
 		{

@@ -16,31 +16,20 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width;
-		public int height;
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = pivot;
 			if (texture != null)
 				s.name = texture.name;
 			return s;
@@ -49,26 +38,21 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 			colors["_Color"] = Color.white;
 		}
 
-		// A copy with the same shader and properties (named "<name> (Instance)" only by Renderer.material).
+		// A copy with the same properties (named "<name> (Instance)" only by Renderer.material).
 		public Material(Material source)
 		{
-			shader = source.shader;
 			name = source.name;
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
-			floats = new Dictionary<string, float>(source.floats);
 			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
@@ -80,11 +64,8 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { colors[n] = c; }
 		public Texture GetTexture(string n) { Texture t; return textures.TryGetValue(n, out t) ? t : null; }
 		public void SetTexture(string n, Texture t) { textures[n] = t; }
-		public float GetFloat(string n) { float f; return floats.TryGetValue(n, out f) ? f : 0f; }
-		public void SetFloat(string n, float f) { floats[n] = f; }
 		public Vector2 GetTextureOffset(string n) { Vector2 v; return offsets.TryGetValue(n, out v) ? v : new Vector2(0, 0); }
 		public void SetTextureOffset(string n, Vector2 v) { offsets[n] = v; }
-		public bool HasProperty(string n) { return colors.ContainsKey(n) || textures.ContainsKey(n) || floats.ContainsKey(n); }
 	}
 
 	// Reading material gives the renderer its own copy of the shared material once, as in the engine.
@@ -92,7 +73,6 @@ namespace UnityEngine
 	{
 		static readonly ConditionalWeakTable<Renderer, Material> instanced = new ConditionalWeakTable<Renderer, Material>();
 
-		public bool enabled = true;
 		public Material sharedMaterial;
 
 		public Material material
@@ -116,32 +96,15 @@ namespace UnityEngine
 				instanced.Remove(this);
 			}
 		}
-
-		public Material[] sharedMaterials
-		{
-			get { return sharedMaterial == null ? new Material[0] : new Material[] { sharedMaterial }; }
-			set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-		}
-
-		public Material[] materials
-		{
-			get { Material m = material; return m == null ? new Material[0] : new Material[] { m }; }
-			set { material = value != null && value.Length > 0 ? value[0] : null; }
-		}
 	}
 
 	public class MeshRenderer : Renderer
 	{
 	}
 
-	public class SkinnedMeshRenderer : Renderer
-	{
-	}
-
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 		public int fontSize;
 	}
 
@@ -149,8 +112,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float orthographicSize = 5f;
-		public bool orthographic;
 
 		public static Camera main
 		{

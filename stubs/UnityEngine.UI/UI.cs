@@ -8,7 +8,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 
 		public RectTransform rectTransform
 		{
@@ -22,7 +21,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum Type { Filled }
 
 		public Sprite sprite;
 		public Type type;
@@ -38,7 +37,6 @@ namespace UnityEngine.UI
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
 	public class Text : MaskableGraphic
@@ -49,7 +47,6 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable = true;
 	}
 
 	public class Button : Selectable
@@ -69,9 +66,6 @@ namespace UnityEngine.UI
 		public RectTransform content;
 		public bool horizontal = true;
 		public bool vertical = true;
-		public Vector2 velocity;
-		public float horizontalNormalizedPosition;
-		public float verticalNormalizedPosition;
 	}
 
 	// One vertex of a UI mesh.
@@ -79,7 +73,6 @@ namespace UnityEngine.UI
 	{
 		public Vector3 position;
 		public Color32 color;
-		public Vector2 uv0;
 	}
 
 	// A plain list of vertices; nothing fills it unless a caller adds them.
@@ -89,11 +82,9 @@ namespace UnityEngine.UI
 
 		public int currentVertCount { get { return verts.Count; } }
 
-		public void AddVert(UIVertex v) { verts.Add(v); }
-
 		public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
 		{
-			verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
+			verts.Add(new UIVertex { position = position, color = color });
 		}
 
 		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
@@ -105,23 +96,17 @@ namespace UnityEngine.UI
 			stream.Clear();
 			stream.AddRange(verts);
 		}
-
-		public void Clear() { verts.Clear(); }
 	}
 
 	// A mesh effect runs only when something calls ModifyMesh (there is no rendering).
 	public abstract class BaseMeshEffect : UIBehaviour
 	{
-		public Graphic graphic { get { return GetComponent<Graphic>(); } }
-
 		public abstract void ModifyMesh(VertexHelper vh);
 	}
 
 	public class Shadow : BaseMeshEffect
 	{
 		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance = new Vector2(1f, -1f);
-		public bool useGraphicAlpha = true;
 
 		public override void ModifyMesh(VertexHelper vh) { }
 	}

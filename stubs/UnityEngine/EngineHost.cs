@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<InvokeTimer> invokes = new List<InvokeTimer>();
 		internal static int building;
-		internal static double levelLoadTime;
 		static readonly List<(Object obj, double at)> pendingDestroys = new List<(Object, double)>();
 		static readonly List<(string name, bool additive)> pendingLoads = new List<(string, bool)>();
 		static readonly List<string> sceneOrder = new List<string>();
@@ -31,8 +29,6 @@ namespace UnityEngine
 		/// <summary>When true (default) an exception from a game message or coroutine is rethrown;
 		/// when false it is printed as "Exception in Type.Method: message" with its stack, and the frame goes on.</summary>
 		public static bool ThrowErrors = true;
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested;
 
 		// ================= host API =================
 		public static void RegisterScene(string name, Action build)
@@ -43,7 +39,6 @@ namespace UnityEngine
 		public static IEnumerable<string> SceneNames { get { return sceneOrder; } }
 		internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
 		internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-		internal static int SceneCount { get { return sceneOrder.Count; } }
 
 		/// <summary>An immediate single load.</summary>
 		public static void LoadScene(string name) { DoLoad(name, false); DrainAdditive(); }
@@ -64,7 +59,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
 			pendingDestroys.Clear(); pendingLoads.Clear(); touching.Clear();
-			building = 0; activeScene = ""; levelLoadTime = 0; QuitRequested = false;
+			building = 0; activeScene = "";
 			Time.timeD = 0; Time.realD = 0; Time.frameCount = 0; Time._timeScale = 1f;
 			Input.Reset();
 			PlayerPrefs.Clear();
@@ -157,7 +152,6 @@ namespace UnityEngine
 					if (!go.destroyed && go.transform.parent == null && !go.persistent) DestroyNow(go, true);
 				pendingDestroys.RemoveAll(d => d.obj.destroyed);
 				activeScene = name;
-				levelLoadTime = Time.timeD;
 			}
 			building++;
 			try { build(); }
@@ -373,7 +367,7 @@ namespace UnityEngine
 			foreach (GameObject g in all)
 			{
 				GameObject c = g.transform is RectTransform ? new GameObject(g.name, typeof(RectTransform)) : new GameObject(g.name);
-				c.tag = g.tag; c.layer = g.layer; c._activeSelf = g._activeSelf;
+				c.tag = g.tag; c._activeSelf = g._activeSelf;
 				map[g] = c;
 				map[g.transform] = c.transform;
 				for (int i = 1; i < g.components.Count; i++)
@@ -393,7 +387,7 @@ namespace UnityEngine
 				nt._localPosition = ot._localPosition; nt._localRotation = ot._localRotation; nt._localScale = ot._localScale;
 				if (ot is RectTransform ort && nt is RectTransform nrt)
 				{
-					nrt.sizeDelta = ort.sizeDelta; nrt.anchorMin = ort.anchorMin; nrt.anchorMax = ort.anchorMax; nrt.pivot = ort.pivot;
+					nrt.sizeDelta = ort.sizeDelta;
 				}
 				if (g != src)
 				{

@@ -1,15 +1,12 @@
 // Stands in for the Unity engine: MonoBehaviour, coroutines, yield instructions, Time, Debug.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enableSent;
-
-		public bool useGUILayout { get; set; }
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -41,52 +38,22 @@ namespace UnityEngine
 			foreach (Coroutine c in EngineHost.coroutines.ToArray())
 				if (c.owner == this && c.routine == routine) c.Stop();
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in EngineHost.coroutines.ToArray())
 				if (c.owner == this && c.methodName == methodName) c.Stop();
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in EngineHost.coroutines.ToArray())
-				if (c.owner == this) c.Stop();
-		}
 
 		// ---- invokes (scaled time; they run even while the behaviour is disabled) ----
-		public void Invoke(string methodName, float time) { EngineHost.invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, at = Time.timeD + time, repeat = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			EngineHost.invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, at = Time.timeD + time, repeat = repeatRate });
 		}
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class WaitForSecondsRealtime { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
-		public override bool keepWaiting { get { return !p(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; }
-		public override bool keepWaiting { get { return p(); } }
-	}
 
 	// A running coroutine: resumes after Update once its wait is over.
 	public sealed class Coroutine : YieldInstruction
@@ -96,7 +63,7 @@ namespace UnityEngine
 		internal string methodName;
 		internal bool done;
 		int waitFrame;
-		double resumeTime, resumeReal;
+		double resumeTime;
 		internal bool endOfFrame;
 		Coroutine waitOn;
 
@@ -112,7 +79,7 @@ namespace UnityEngine
 			if (done) return false;
 			if (endOfFrame) return endPhase;
 			if (endPhase) return false;
-			return Time.frameCount > waitFrame && Time.timeD >= resumeTime - 1e-6 && Time.realD >= resumeReal - 1e-6
+			return Time.frameCount > waitFrame && Time.timeD >= resumeTime - 1e-6
 				&& (waitOn == null || waitOn.done);
 		}
 
@@ -137,9 +104,8 @@ namespace UnityEngine
 				return;
 			}
 			object y = routine.Current;
-			waitFrame = Time.frameCount; resumeTime = 0; resumeReal = 0; endOfFrame = false; waitOn = null;
+			waitFrame = Time.frameCount; resumeTime = 0; endOfFrame = false; waitOn = null;
 			if (y is WaitForSeconds ws) resumeTime = Time.timeD + ws.seconds;
-			else if (y is WaitForSecondsRealtime wr) resumeReal = Time.realD + wr.seconds;
 			else if (y is WaitForEndOfFrame) endOfFrame = true;
 			else if (y is Coroutine co) waitOn = co;
 			else if (y is IEnumerator e) waitOn = owner.StartCoroutine(e);
@@ -153,13 +119,8 @@ namespace UnityEngine
 		internal const float frameStep = 1f / 60f;
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value; } }
 		public static float deltaTime { get { return frameStep * _timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get { return frameStep; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)timeD; } }
 		public static float time { get { return (float)timeD; } }
-		public static float timeSinceLevelLoad { get { return (float)(timeD - EngineHost.levelLoadTime); } }
-		public static float unscaledTime { get { return (float)realD; } }
 		public static float realtimeSinceStartup { get { return (float)realD; } }
 		public static int frameCount { get; internal set; }
 	}
@@ -167,18 +128,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log(message); }
-		public static void LogWarning(object message, Object context) { Log(message); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogError(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogException(Exception e) { Log(e.ToString()); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 }

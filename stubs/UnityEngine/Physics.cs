@@ -8,16 +8,7 @@ namespace UnityEngine
 	{
 		internal bool _enabled = true;
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
-		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
-		{
-			hit = default(RaycastHit);
-			if (!bounds.IntersectRay(ray, out float d) || d > maxDistance) return false;
-			hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d) };
-			return true;
-		}
 	}
 
 	// Bounds: centre at the transform's world point of center, size scaled by lossyScale (rotation ignored).
@@ -35,21 +26,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true;
-	}
-
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
@@ -77,19 +58,11 @@ namespace UnityEngine
 				if (!b.IntersectRay(ray, out float d) || d > maxDistance) continue;
 				if (!any || d < hitInfo.distance)
 				{
-					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+					hitInfo = new RaycastHit { collider = c, distance = d };
 					any = true;
 				}
 			}
 			return any;
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
-		{
-			return Raycast(origin, direction, out RaycastHit _, maxDistance);
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
 		}
 
 		static readonly Dictionary<Type, bool> receives = new Dictionary<Type, bool>();

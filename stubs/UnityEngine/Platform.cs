@@ -10,18 +10,8 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
-		public float deltaTime;
-		public int tapCount;
+		public Vector2 position;
 		public TouchPhase phase;
-	}
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, LeftControl = 306,
-		Mouse0 = 323, Mouse1, Mouse2
 	}
 
 	public static class Input
@@ -56,68 +46,40 @@ namespace UnityEngine
 
 		static bool IsMouse(string b) { return b == "Fire1" || b == "mouse 0"; }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1f : (v < 0 ? -1f : 0f); }
-		public static bool GetButton(string name) { return held.Contains(name) || (IsMouse(name) && mouseHeld); }
 		public static bool GetButtonDown(string name) { return down.Contains(name) || (IsMouse(name) && mouseDown); }
 		public static bool GetButtonUp(string name) { return up.Contains(name) || (IsMouse(name) && mouseUp); }
-		public static bool GetKey(string name) { return GetButton(name); }
-		public static bool GetKeyDown(string name) { return GetButtonDown(name); }
-		public static bool GetKeyUp(string name) { return GetButtonUp(name); }
-		public static bool GetKey(KeyCode k) { return k == KeyCode.Mouse0 ? mouseHeld : GetButton(k.ToString()); }
-		public static bool GetKeyDown(KeyCode k) { return k == KeyCode.Mouse0 ? mouseDown : GetButtonDown(k.ToString()); }
-		public static bool GetKeyUp(KeyCode k) { return k == KeyCode.Mouse0 ? mouseUp : GetButtonUp(k.ToString()); }
-		public static bool GetMouseButton(int b) { return b == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && mouseUp; }
 		public static Vector3 mousePosition { get { return mousePos; } }
 		public static Vector3 acceleration { get { return accel; } }
 		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
-		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static float dpi { get { return 96f; } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WP8Player = 18, WSAPlayerX86 = 19
+		OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+		WP8Player = 18
 	}
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		// A desktop editor value: the game takes its mouse and keyboard paths (and the editor Jump key).
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-		public static bool isEditor { get { return true; } }
 		public static bool isMobilePlatform { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static string version { get { return "1.0"; } }
-		public static string identifier { get { return "com.game.racing"; } }
-		public static string persistentDataPath { get { return Path.GetTempPath(); } }
 
 		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
-		public static void LoadLevelAdditive(string name) { SceneManager.LoadScene(name, LoadSceneMode.Additive); }
 		public static int loadedLevel { get { return EngineHost.SceneIndex(EngineHost.activeScene); } }
 		public static string loadedLevelName { get { return EngineHost.activeScene; } }
 		public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
-		public static void Quit() { EngineHost.QuitRequested = true; Console.Out.WriteLine("Application.Quit"); }
 	}
 
 	// Saved settings: a dictionary that the host loads from and saves to a plain text file
@@ -138,8 +100,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		/// <summary>Writes to the file last given to LoadFile, if any.</summary>
 		public static void Save() { if (filePath != null) SaveFile(filePath); }
@@ -193,15 +153,6 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public struct Scene
-	{
-		internal string _name;
-		public string name { get { return _name; } }
-		public int buildIndex { get { return EngineHost.SceneIndex(_name); } }
-		public bool isLoaded { get { return _name != null; } }
-		public bool IsValid() { return _name != null; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
@@ -213,7 +164,5 @@ namespace UnityEngine.SceneManagement
 			if (name == null) Debug.LogError("Scene with build index " + index + " couldn't be loaded.");
 			else LoadScene(name, mode);
 		}
-		public static Scene GetActiveScene() { return new Scene { _name = EngineHost.activeScene }; }
-		public static int sceneCountInBuildSettings { get { return EngineHost.SceneCount; } }
 	}
 }
