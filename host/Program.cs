@@ -98,6 +98,24 @@ public static class HostShell
 					Click(name, nth);
 					break;
 				}
+				case "hold":
+				{
+					// hold NAME N: a touch held on a ButtonListener button for N frames, then released.
+					int sp = rest.LastIndexOf(' ');
+					int frames;
+					if (sp <= 0 || !int.TryParse(rest.Substring(sp + 1), out frames) || frames < 1)
+						Error("hold needs a button name and a frame count, e.g. hold AccelerateButton 120");
+					else
+						Hold(rest.Substring(0, sp).Trim(), frames);
+					break;
+				}
+				case "tilt":
+					float tx;
+					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out tx))
+						Error("tilt needs the phone's sideways tilt, e.g. tilt -1");
+					else
+						EngineHost.SetAcceleration(new Vector3(tx, 0, 0));
+					break;
 				case "swipe":
 					float dx;
 					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out dx))
@@ -154,7 +172,7 @@ public static class HostShell
 					keepGoing = false;
 					break;
 				default:
-					Error("unknown command '" + cmd + "' (frames, click, swipe, axis, key, type, show, prefs, scene, quit)");
+					Error("unknown command '" + cmd + "' (frames, click, hold, tilt, swipe, axis, key, type, show, prefs, scene, quit)");
 					break;
 			}
 		}
@@ -212,22 +230,38 @@ public static class HostShell
 			return true;
 		}
 		if (go.GetComponent<ButtonListener>() != null)
-		{
-			RectTransform rt = go.GetComponent<RectTransform>();
-			if (rt == null)
-			{
-				Error("'" + name + "' has no RectTransform");
-				return false;
-			}
-			EngineHost.SetMouse(rt.position);
-			EngineHost.MouseDown();
-			EngineHost.Frame(1);
-			EngineHost.MouseUp();
-			EngineHost.Frame(1 + AfterClickFrames);
-			return true;
-		}
+			return Touch(go, 1);
 		Error("'" + name + "' is neither a Button nor a ButtonListener");
 		return false;
+	}
+
+	// A touch held on a ButtonListener for the given frames (it acts on hold), then its release.
+	public static bool Hold(string name, int frames)
+	{
+		GameObject go = FindActive(name);
+		if (go == null || go.GetComponent<ButtonListener>() == null)
+		{
+			Error(go == null ? "no active object named '" + name + "'" : "'" + name + "' is not a ButtonListener");
+			return false;
+		}
+		return Touch(go, frames);
+	}
+
+	// Mouse down at the object's RectTransform position, the frames, up, and a settle.
+	static bool Touch(GameObject go, int frames)
+	{
+		RectTransform rt = go.GetComponent<RectTransform>();
+		if (rt == null)
+		{
+			Error("'" + go.name + "' has no RectTransform");
+			return false;
+		}
+		EngineHost.SetMouse(rt.position);
+		EngineHost.MouseDown();
+		EngineHost.Frame(frames);
+		EngineHost.MouseUp();
+		EngineHost.Frame(1 + AfterClickFrames);
+		return true;
 	}
 
 	// A mouse drag across the screen centre by dx pixels over ten frames, then a release and a settle.

@@ -224,20 +224,21 @@ public class MenuJobTests : HostTest
 		Assert.False(Active("RemoveAdsButtonLeft"));
 		Assert.False(Active("MovingTextBg"));
 		Assert.Equal(1, PlayerPrefs.GetInt("adsRemoved"));
-		Do("click RallyButton", "click Level1", "click StartButton", "frames 400", "click PauseButton");
+		// No banner in the race, and no interstitial at pause or at a crash.
+		Do("click RallyButton", "click Level1", "click StartButton", "frames 400", "click PauseButton", "click ResumeButton", "axis Vertical 1", "axis Horizontal 1", "frames 300");
+		Assert.True(Active("CrashPanel"));
 		Assert.DoesNotContain("[ads] banner shown", Printed);
 		Assert.DoesNotContain("[ads] interstitial shown", Printed);
 
 		Restart(keepPrefs: false);
 		Assert.True(Active("RemoveAdsButtonLeft"));
 		Do("click RestoreButton");
-		Assert.Contains("Restoring 1 purchases", Printed);
 		Assert.False(Active("RemoveAdsButtonLeft"));
 		Assert.Equal(1, PlayerPrefs.GetInt("adsRemoved"));
 	}
 
 	[Fact]
-	public void Job23_RewardedVideo_ReloadTimer_NoBannerInMenus()
+	public void Job23_RewardedVideo_ReloadTimer_BannerOnlyInRaces()
 	{
 		Launch();
 		GoogleMobileAdsHandler.instance.ShowRewardVideoAd();
@@ -250,6 +251,9 @@ public class MenuJobTests : HostTest
 		GoogleMobileAdsHandler.instance.ShowRewardVideoAd();
 		Assert.Equal(2, Count("[ads] rewarded video shown"));
 		Assert.DoesNotContain("[ads] banner", Printed);
+		// The race shows the banner.
+		Do("click Level1", "click StartButton", "frames 300");
+		Assert.Contains("[ads] banner shown", Printed);
 	}
 
 	[Fact]

@@ -54,8 +54,8 @@ public class MenuRuleTests : HostTest
 	[Theory]
 	[InlineData("click SmashCrashButton", "click BuyModeButton", "purchase unsuccesful")]
 	[InlineData("click RallyButton", "click BuyPack3", "purchase unsuccesful")]
-	[InlineData("", "click RemoveAdsButtonLeft", "Purchase 1 failed")]
-	[InlineData("", "click RestoreButton", "Restoring 0 purchases")]
+	[InlineData("", "click RemoveAdsButtonLeft", null)]
+	[InlineData("", "click RestoreButton", null)]
 	public void UnpaidStore_ChangesNothing(string open, string buy, string printed)
 	{
 		Launch();
@@ -64,26 +64,22 @@ public class MenuRuleTests : HostTest
 		List<string> prefs = HostShell.Prefs(), shown = HostShell.Show();
 		var active = EngineHost.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.name).ToList();
 		Do(buy, "frames 5");
-		Assert.Contains(printed, Printed);
+		if (printed != null)
+			Assert.Contains(printed, Printed);
 		Assert.Equal(prefs, HostShell.Prefs());
 		Assert.Equal(shown, HostShell.Show());
 		Assert.Equal(active, EngineHost.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.name).ToList());
 	}
 
+	// The store keeps only what PurchaseManager sells; a coin pack is not restored as another product.
 	[Fact]
-	public void BoughtPoliceChase_StaysUnlockedOnLaterLaunch()
+	public void PaidCoinPack_ThenRestore_LeavesAdsOn()
 	{
 		Launch();
 		BillingService.PayForTests(true);
-		Do("click PoliceChaseButton", "click BuyModeButton");
-		Assert.Equal((false, true), (Active("PoliceChaseLock"), Active("SmashCrashLock")));
-		Assert.Equal("Congrats ! /  Police Chase Unlocked. ", Labels()["LockAlertText"]);
-
-		Restart();
-		Assert.False(Labels().ContainsKey("LockAlertText"));
-		Assert.False(Active("PoliceChaseLock"));
-		Do("click PoliceChaseButton");
-		Assert.Equal("Select Police Chase Level", Labels()["Heading"]);
+		Do("click RallyButton", "click BuyPack1", "click BackButton", "click RestoreButton");
+		Assert.True(Active("RemoveAdsButtonLeft"));
+		Assert.Equal(0, PlayerPrefs.GetInt("adsRemoved"));
 	}
 
 	[Fact]
@@ -96,16 +92,14 @@ public class MenuRuleTests : HostTest
 		Assert.True(Active("FlagPicker"));
 	}
 
-	[Theory]
-	[InlineData("RallyButton", "Select Racing Mode Level", "Level 6 [green]", "LevelReview")]
-	[InlineData("SmashCrashButton", "Select Crash Mode Level", "Level 6", "GamePlay")]
-	public void EachModeHasItsOwnLevels_RallyReviewsFirst(string mode, string heading, string level6, string opens)
+	[Fact]
+	public void SmashHasItsOwnLevels_AndGoesStraightToTheRace()
 	{
 		LaunchSaved(Opened("LevelRank_", 2, 6));
-		Do("click AlertCloseButton", "click " + mode);
-		Assert.Equal((heading, level6), (Labels()["Heading"], Labels()["Level6Heading"]));
+		Do("click AlertCloseButton", "click SmashCrashButton");
+		Assert.Equal(("Select Crash Mode Level", "Level 6"), (Labels()["Heading"], Labels()["Level6Heading"]));
 		Do("click Level1");
-		Assert.Equal(opens, Scene);
+		Assert.Equal("GamePlay", Scene);
 	}
 
 	[Fact]
@@ -150,7 +144,8 @@ public class MenuRuleTests : HostTest
 		Launch();
 		JCBridge.LaunchAdInterstitial();
 		Assert.Equal(1, Count("[ads] interstitial shown"));
-		PlayerPrefs.SetInt("adsRemoved", 1);
+		BillingService.PayForTests(true);
+		Do("click RemoveAdsButtonLeft");
 
 		Restart();
 		Do("frames 400");

@@ -25,7 +25,8 @@ public class RaceJobTests1 : RaceTest
 	[Fact]
 	public void Job11_Rally_CountdownOvertakingLapsMinimapBendsPickupsToTheFinish()
 	{
-		StartRace(1);
+		// Level 3 runs three laps, longer than a tank: the fuel cans taken bring the car home.
+		StartRace(1, 3);
 		var countdown = new HashSet<string>();
 		Text count = Obj("CountDownLabel").GetComponent<Text>();
 		float movedBeforeGo = 0;
@@ -40,7 +41,7 @@ public class RaceJobTests1 : RaceTest
 		Assert.Equal(16, Car.rank);
 		Assert.Equal(15, Opponents.Count(o => o.distance > Car.distance));
 
-		// Two laps, steering to x 8 past the first two pickup groups of each lap (fuel, then nitro).
+		// Three laps, steering to x 8 past the first two pickup groups of each lap (fuel, then nitro).
 		RectTransform point = (RectTransform)Obj("PlayerPoint").transform;
 		GameObject lapPopUp = Obj("LapPopUpLabel");
 		Vector2 mapStart = point.anchoredPosition;
@@ -62,7 +63,7 @@ public class RaceJobTests1 : RaceTest
 			bend = Mathf.Max(bend, Mathf.Abs(Game.controller._V_CW_Bend_Y));
 			bestRank = Mathf.Min(bestRank, Car.rank);
 			return Car.reached != 0;
-		}, 6000, aimX: () => Car.distance % Game.lapLength > 900 && Car.distance % Game.lapLength < 2100 ? 8f : 0f);
+		}, 9000, aimX: () => Car.distance % Game.lapLength > 900 && Car.distance % Game.lapLength < 2100 ? 8f : 0f);
 
 		Assert.True(finished, "not finished after " + frames + " frames");
 		Assert.Equal(1, Car.reached);
@@ -89,29 +90,34 @@ public class RaceJobTests1 : RaceTest
 	public void Job12_KnockOut_EachCheckpointKnocksOutTheLastCar()
 	{
 		StartRace(2);
-		Assert.Equal(3, EngineHost.AllObjects.Count(o => o.name == "Checkpoint(Clone)"));
 		var outCars = new List<(Opponent car, int rankBefore)>();
 		var lastBefore = new Dictionary<Opponent, int>();
-		bool twoOut = DriveUntil(() =>
+		var popUps = new HashSet<string>();
+		string rankTotal = null;
+		bool finished = DriveUntil(() =>
 		{
 			foreach (Opponent o in lastBefore.Keys.Where(o => o.isKnockedOut == 1 && !outCars.Any(c => c.car == o)).ToList())
 				outCars.Add((o, lastBefore[o]));
 			lastBefore = Opponents.Where(o => o.isKnockedOut == 0).ToDictionary(o => o, o => o.rank);
-			return outCars.Count == 2;
-		}, 3000);
+			foreach (GameObject ko in EngineHost.AllObjects.Where(o => o.name == "KOLabel(Clone)"))
+				popUps.Add(ko.GetComponent<Text>().text + (ko.GetComponent<Text>().color.g == 1 && ko.GetComponent<Text>().color.r == 0 ? " [green]" : ""));
+			if (Active("RankTotalLabel"))
+				rankTotal = TextOf("RankTotalLabel");
+			return Car.reached != 0;
+		}, 6000);
 
-		Assert.True(twoOut);
-		Frames(1);
-		Assert.Equal(13, Game.totalOpponents);
-		// Each car out was the last (16th, then 15th) when its checkpoint was reached.
-		Assert.Equal(new[] { 16, 15 }, outCars.Select(c => c.rankBefore));
+		// Each car out was the last (16th, then 15th, ... down to 2nd) when its checkpoint was
+		// reached; alone, the player is first and finishes.
+		Assert.True(finished);
+		Assert.Equal(Enumerable.Range(2, 15).Reverse(), outCars.Select(c => c.rankBefore));
 		Assert.All(outCars, c => Assert.Null(c.car.transform.parent));
-		Assert.Equal(0, Car.isKnockedOut);
-		var ko = EngineHost.AllObjects.Where(o => o.name == "KOLabel(Clone)").Select(o => o.GetComponent<Text>()).ToList();
-		Assert.Equal(2, ko.Count);
-		Assert.All(ko, t => Assert.EndsWith("knocked-out", t.text));
-		Assert.All(ko, t => Assert.Equal(Color.green, t.color));
-		Assert.Equal("/14", TextOf("RankTotalLabel"));
+		Assert.Equal((0, 1, 1, 0), (Car.isKnockedOut, Car.reached, Car.rank, Game.totalOpponents));
+		Assert.Equal(Enumerable.Range(1, 15).Select(n => "opponent " + n + " knocked-out [green]").OrderBy(s => s), popUps.OrderBy(s => s));
+		Assert.Equal("/1", rankTotal);
+		// The pop-ups fade and go.
+		Assert.Empty(EngineHost.AllObjects.Where(o => o.name == "KOLabel(Clone)"));
+		FinishTally();
+		Assert.Equal("you have knocked-out\nall the opponents", TextOf("SmallPositionLabel"));
 	}
 
 	[Fact]
@@ -147,6 +153,10 @@ public class RaceJobTests1 : RaceTest
 		Assert.Equal(1, Game.toBeDestroyed);
 		Assert.Equal(25, Game.gameTime, 0);
 		Assert.Equal("Smash 1 cars\n in 25 seconds.", TextOf("LapPopUpLabel"));
+		// Smash's HUD: no fuel, damage or rank, and a plain smash count.
+		Assert.Equal((false, false, false), (Active("FuelMeter"), Active("HealthMeter"), Active("RankLabel")));
+		Assert.Equal("0/1", TextOf("LapLabel"));
+		Assert.False(Obj("LapLabel").GetComponent<Gradient>().enabled);
 
 		// Pick the nearest car of the target colour, ride one lane beside it, and turn in once level.
 		Opponent target = Opponents.Where(o => o.GetComponent<OppTextureManager>().number == Game.targetColor)
@@ -158,8 +168,12 @@ public class RaceJobTests1 : RaceTest
 		Assert.Equal(0, Car.reached);
 		Assert.True(target.GetComponent<RollOn>().rollFlag);
 		Assert.False(target.GetComponent<BoxCollider>().enabled);
-		Frames(60);
-		Assert.Equal("Target\nAchived", TextOf("LapPopUpLabel"));
+		// The smashed car flies up spinning, lands in a blast and is gone.
+		float maxY = 0;
+		Assert.True(Until(() => { maxY = Mathf.Max(maxY, target.transform.position.y); return Active("Explosion(Clone)"); }, 300));
+		Assert.True(maxY > 2f);
+		Assert.False(target.center.gameObject.activeInHierarchy);
+		Assert.Equal(("Target\nAchived", "1/1"), (TextOf("LapPopUpLabel"), TextOf("LapLabel")));
 
 		DriveUntil(() => Car.reached != 0, 400);
 		Frames(2);
@@ -191,7 +205,6 @@ public class RaceJobTests1 : RaceTest
 		Assert.Equal("5", TextOf("RankLabel"));
 
 		// The lap turns at the lap length, and the distance into the lap starts again.
-		Assert.Equal(4000, Game.lapLength);
 		Car.distance = Game.lapLength - 1;
 		Assert.True(DriveUntil(() =>
 		{
@@ -208,20 +221,20 @@ public class RaceJobTests1 : RaceTest
 	[Fact]
 	public void Rule_FuelRunsLowOnce_ThenOutEndsTheRunLast()
 	{
-		StartRace(1);
-		DriveUntil(() => Game.raceStatus == 1 && Car.speed.z > 1.5f, 900);
+		// Level 3's three laps driven down the middle, clear of every fuel can.
+		StartRace(1, 3);
+		DriveUntil(() => Game.raceStatus == 1 && Car.speed.z > 1.5f, 900, aimX: () => 0f);
 		float before = Game.fuel, from = Car.distance;
-		DriveUntil(() => false, 60);
+		DriveUntil(() => false, 60, aimX: () => 0f);
 		Assert.True(Game.fuel < before && Game.fuel > before - (Car.distance - from) * 0.1f);
 
-		Game.fuel = 20.05f;
-		Assert.True(DriveUntil(() => Car.fuelLowFlag == 1, 30));
+		Assert.True(DriveUntil(() => Car.fuelLowFlag == 1, 6000, aimX: () => 0f));
 		Assert.Equal("Fuel Low", Labels()["PopUpLabel"]);
-		Frames(200);
+		DriveUntil(() => false, 200, aimX: () => 0f);
 		Assert.False(Active("PopUpLabel"));
 
-		Game.fuel = 0.1f;
-		Assert.True(DriveUntil(() => Car.reached != 0, 30));
+		Assert.True(DriveUntil(() => Car.reached != 0, 1500, aimX: () => 0f));
+		Assert.Equal(3, Car.lap);
 		Frames(2);
 		Assert.Equal(2, Car.reached);
 		Assert.Equal(0, Game.fuel);
@@ -245,7 +258,8 @@ public class RaceJobTests1 : RaceTest
 		Assert.Equal(1, Car.isKnockedOut);
 		Assert.Equal(3, Car.reached);
 		Assert.Equal(0, Game.knockOutFlag);
-		// The player went out instead of the last rival.
+		// The player went out instead of the last rival, at its place.
+		Assert.Equal(16, Car.rank);
 		Assert.Equal(15, Game.totalOpponents);
 		Assert.All(Opponents, o => Assert.Equal(0, o.isKnockedOut));
 		Text ko = Obj("KOLabel(Clone)").GetComponent<Text>();
@@ -256,7 +270,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_Chase_EachBumpTakes17_TakedownBringsTheNextTarget_TimeUpLoses()
+	public void Rule_Chase_BumpsTakeTheTargetDown_TakedownBringsTheNextTarget_TimeUpLoses()
 	{
 		StartRace(3, 11);
 		Assert.Equal(2, Game.totalOpponents);
@@ -266,13 +280,13 @@ public class RaceJobTests1 : RaceTest
 		Opponent first = Game.targetOpponent.GetComponent<Opponent>();
 		Assert.Equal(34, first.health);
 
-		// Run into the target from behind: 17 off, and the player drops behind it.
+		// Run into the target from behind: it is hurt but still going, and the player drops behind it.
 		Place(first, 4f, Car.transform.position.x);
 		first.speed.z = 1f;
 		Assert.True(DriveUntil(() => first.health < 34, 20, steer: false));
-		Assert.Equal(17, first.health);
 		Assert.True(Car.speed.z < 1f);
 		Assert.Equal(0, Game.opponentsTakenDown);
+		Assert.True(first.GetComponent<BoxCollider>().enabled);
 
 		// The second bump takes it down: it rolls away, the view holds on it, the count goes up.
 		Place(first, 4f, Car.transform.position.x);

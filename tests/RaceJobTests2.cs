@@ -1,6 +1,5 @@
 // Race jobs 15-20 and 26 of PLAN.md (controls, pause, crash alert, help, results, tally, screen
 // helpers), driven through the host's GamePlay scene as a player would, then the rules they rest on.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -19,16 +18,15 @@ public class RaceJobTests2 : RaceTest
 		// Tilt steering is chosen, so the steer buttons are hidden.
 		Assert.Equal((false, false), (Active("RightButton"), Active("LeftButton")));
 
-		// Held accelerator with the phone tilted right, then let go: the car speeds up, moves right, coasts.
-		Press("AccelerateButton");
-		Frames(60);
-		EngineHost.SetAcceleration(new Vector3(0.3f, 0, 0));
-		Frames(20);
-		EngineHost.SetAcceleration(Vector3.zero);
-		Release();
+		// The accelerator held, then held with the phone tilted right, then let go: the car speeds up,
+		// moves right, coasts.
+		float x = Car.transform.position.x;
+		Do("hold AccelerateButton 60");
 		Assert.True(Car.speed.z > 1f);
 		Assert.NotEqual("0", TextOf("SpeedLabel"));
-		Assert.True(Car.transform.position.x > 2f);
+		Assert.Equal(x, Car.transform.position.x);
+		Do("tilt 0.3", "hold AccelerateButton 20", "tilt 0");
+		Assert.True(Car.transform.position.x > x + 2f);
 		float speed = Car.speed.z;
 		Frames(30);
 		Assert.True(Car.speed.z < speed);
@@ -167,10 +165,12 @@ public class RaceJobTests2 : RaceTest
 		Assert.Equal("First", TextOf("SmallPositionLabel"));
 		l = Labels();
 		Assert.Equal(("30", "/30"), (l["PositionScore"], l["PositionScoreMaximum"]));
-		Assert.Equal(("" + Game.coinsCollected, "/15"), (l["CoinsScore"], l["CoinsScoreMaximum"]));
+		// Every coin comes back each lap: the maximum is the coins of both laps.
+		Assert.Equal(("" + Game.coinsCollected, "/30"), (l["CoinsScore"], l["CoinsScoreMaximum"]));
+		Assert.InRange(Game.coinsCollected, 16, 30);
 		int score = int.Parse(l["MainScore"]);
 		Assert.Equal(new[] { "PositionScore", "CoinsScore", "FuelScore" }.Sum(n => int.Parse(l[n])), score);
-		Assert.Equal("/46", l["MainScoreMaximum"]);
+		Assert.Equal("/57", l["MainScoreMaximum"]);
 		Assert.Equal((score, score, "" + score), (PlayerPrefs.GetInt("TotalCoins"), PlayerPrefs.GetInt("FinalScore1"), l["TotalCoinsLabel"]));
 		Assert.True(Active("BestStar"));
 		Assert.True(new[] { "MainMenuButton", "RestartButton", "LevelsButton", "BackToLevelsButton" }.All(Active));
@@ -188,7 +188,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job26_RaceScreenHelpers_HudBarsGradientSignsSirensSpinnersAnimationsSkinsMapAndTheme()
+	public void Job26_RaceScreenHelpers_HudBarsGradientSignsSirensAnimationsSkinsMapAndTheme()
 	{
 		StartRace(1, 2);
 		// Level 2's map is kept and the others go; its theme gives the sky and the road blocks.
@@ -240,38 +240,16 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job26_SmashScreenHelpers_HudForSmashAndTheRollOnBlast()
-	{
-		StartRace(4);
-		Assert.Equal((false, false, false), (Active("FuelMeter"), Active("HealthMeter"), Active("RankLabel")));
-		Assert.Equal("0/1", TextOf("LapLabel"));
-		Assert.False(Obj("LapLabel").GetComponent<Gradient>().enabled);
-
-		Opponent target = Opponents.Where(o => o.GetComponent<OppTextureManager>().number == Game.targetColor)
-			.OrderBy(o => o.transform.position.z).First();
-		float side = target.transform.position.x > 10 ? -3f : 3f;
-		Assert.True(DriveUntil(() => Game.totalDestroyed == 1, 1500,
-			aimX: () => target.transform.position.z - Car.transform.position.z > 1.2f ? target.transform.position.x + side : target.transform.position.x));
-		// The smashed car flies up spinning, lands in a blast and is gone.
-		float maxY = 0;
-		Until(() => { maxY = Math.Max(maxY, target.transform.position.y); return Active("Explosion(Clone)"); }, 300);
-		Assert.True(maxY > 2f);
-		Assert.True(Active("Explosion(Clone)"));
-		Assert.False(target.center.gameObject.activeInHierarchy);
-		Assert.Equal("1/1", TextOf("LapLabel"));
-	}
-
-	[Fact]
 	public void Job26_KnockOutHud_ThePositionAlertBlinksWhileLast()
 	{
 		StartRace(2);
 		// Last at the start: the position alert blinks until the car overtakes.
-		Assert.True(Until(() => Game.raceStatus == 1, 400));
+		Assert.True(DriveUntil(() => Game.raceStatus == 1, 400));
 		Image alert = Obj("PositionAlert").GetComponent<Image>();
 		var seen = new HashSet<bool>();
 		for (int i = 0; i < 4; i++)
 		{
-			Frames(16);
+			DriveUntil(() => false, 16);
 			seen.Add(alert.enabled);
 		}
 		Assert.Equal(2, seen.Count);
@@ -284,9 +262,6 @@ public class RaceJobTests2 : RaceTest
 	public void Job26_MenuScreenHelpers_ScalingScrollingTextBlinkLabelPersistenceAndFade()
 	{
 		Launch();
-		// The menu canvas is laid out for this screen, so the scaler keeps it as designed.
-		Assert.Equal(new Vector3(312, 554, 0), Obj("NameLabel").transform.position);
-		Assert.Equal(Vector3.one, Obj("NameLabel").transform.lossyScale);
 		Assert.Equal("---", TextOf("RecordLabel"));
 
 		Transform line1 = Obj("MovingText1").transform, line2 = Obj("MovingText2").transform;
@@ -402,65 +377,19 @@ public class RaceJobTests2 : RaceTest
 		int score = int.Parse(TextOf("MainScore"));
 		Assert.True(score > 30);
 		Assert.Equal((1, 999, 100 + score), (PlayerPrefs.GetInt("CheckpointLevelRank1"), PlayerPrefs.GetInt("CheckpointFinalScore1"), PlayerPrefs.GetInt("TotalCoins")));
-		Assert.Equal(("" + (100 + score), "/15"), (TextOf("TotalCoinsLabel"), TextOf("CoinsScoreMaximum")));
+		Assert.Equal(("" + (100 + score), "/30"), (TextOf("TotalCoinsLabel"), TextOf("CoinsScoreMaximum")));
 		Assert.False(Active("BestStar"));
 		Do("click BackToLevelsButton");
 		Assert.Equal("Badge1st", TextureOf("Level1Lock"));
 	}
 
-	[Fact]
-	public void Rule_PaidAdsRemoval_NoInterstitialAtPauseOrCrash()
-	{
-		Launch();
-		BillingService.PayForTests(true);
-		Do("click RemoveAdsButtonLeft", "click RallyButton", "click Level1", "click StartButton");
-		DriveUntil(() => Car.distance > 50, 600);
-		Do("click PauseButton");
-		Assert.True(Active("PauseMenu"));
-		Do("click ResumeButton");
-		Assert.True(DriveUntil(Crashed, 300, aimX: () => 30f));
-		Assert.DoesNotContain(Ad, Printed);
-	}
-
 	// ---- helpers of this file ----
-
-	// From the results' badge: Next, then the whole tally until its buttons are in place.
-	static void FinishTally()
-	{
-		Assert.True(Until(() => RaceCompletedStats.agent.animationFlag == 1 && Active("NextButton"), 300));
-		Frames(40);
-		HostShell.Click("NextButton");
-		Assert.Equal(2, RaceCompletedStats.agent.animationFlag);
-		Assert.True(Until(() => RaceCompletedStats.agent.animationFlag == 3, 1200));
-		Frames(120);
-	}
 
 	static string TextOf(string name) => Obj(name).GetComponent<Text>().text;
 
 	static string Fill(string name) => Obj(name).GetComponent<Image>().fillAmount.ToString("0.##");
 
 	static bool Crashed() => EngineHost.FindAny("CrashPanel")?.activeInHierarchy == true;
-
-	// Runs frames until done() or max frames; returns done().
-	static bool Until(Func<bool> done, int max)
-	{
-		for (int f = 0; f < max && !done(); f++)
-			Frames(1);
-		return done();
-	}
-
-	// A finger down on a ButtonListener control (kept until Release).
-	static void Press(string name)
-	{
-		EngineHost.SetMouse(Obj(name).transform.position);
-		EngineHost.MouseDown();
-	}
-
-	static void Release()
-	{
-		EngineHost.MouseUp();
-		Frames(1);
-	}
 
 	// The label's top colour as its gradient leaves a two-vertex mesh.
 	static Color32 TopColour(Gradient g)

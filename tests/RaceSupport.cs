@@ -77,4 +77,23 @@ public abstract class RaceTest : HostTest
 
 	// Runs frames without touching the input.
 	protected static void Frames(int n) => EngineHost.Frame(n);
+
+	// Runs frames until done() or max frames; returns done().
+	protected static bool Until(Func<bool> done, int max)
+	{
+		for (int f = 0; f < max && !done(); f++)
+			Frames(1);
+		return done();
+	}
+
+	// From the results' badge: Next, then the whole tally until its buttons are in place.
+	protected static void FinishTally()
+	{
+		Assert.True(Until(() => RaceCompletedStats.agent.animationFlag == 1 && Active("NextButton"), 300));
+		Frames(40);
+		HostShell.Click("NextButton");
+		Assert.Equal(2, RaceCompletedStats.agent.animationFlag);
+		Assert.True(Until(() => RaceCompletedStats.agent.animationFlag == 3, 1200));
+		Frames(120);
+	}
 }

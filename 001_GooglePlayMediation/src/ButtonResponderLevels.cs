@@ -30,10 +30,10 @@ public class ButtonResponderLevels : ButtonListener
 			mapIcon.texture = LevelsManager.agent.lockTexture;
 		}
 
-		// FreshLevelUnlocked holds one above the level just won, so that level's button starts
-		// the scroll to the next one.
+		// FreshLevelUnlocked holds one above the level just won (0 when none, which matches no
+		// button), so that level's button starts the scroll to the next one.
 		int fresh = PlayerPrefs.GetInt("FreshLevelUnlocked");
-		if (fresh != 0 && buttonNumber == fresh - 1 && fresh <= transform.parent.childCount)
+		if (buttonNumber == fresh - 1)
 		{
 			StartCoroutine(scrollToFreshLevel());
 		}

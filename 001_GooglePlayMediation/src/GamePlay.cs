@@ -327,8 +327,14 @@ public class GamePlay : MonoBehaviour {
             // A set whose first child is tagged Coin is removed right after it is created.
             if (t.GetChild(0).tag == "Coin") {
                 Destroy(t.gameObject);
+            } else {
+                // Rally and knock-out bring every coin back each lap; the timed modes count one lap.
+                for (int c = 0; c < t.childCount; c++) {
+                    if (t.GetChild(c).tag == "Coin") {
+                        totalCoins += (gameType == 1 || gameType == 2) ? totalLaps : 1;
+                    }
+                }
             }
-            else for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).tag == "Coin") totalCoins++;
         }
         for (i = 0; i < totalCheckpoints; i++) {
             // Checkpoints are spaced the same way. They exist only in mode 2, because Awake sets
@@ -342,7 +348,7 @@ public class GamePlay : MonoBehaviour {
             AdsRemover.agent.hideRemoveAdsButton();
         }
         StartCoroutine(delayedCall());
-        PlayerPrefs.GetInt("adsRemoved");
+        PlayerPrefs.GetInt("AdsRemoved");
         cam = GetComponent<Camera>();
         isAccelerate = false;
 

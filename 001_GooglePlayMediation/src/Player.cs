@@ -90,10 +90,7 @@ public class Player : Vehicle
 		groundY = base.transform.position.y;
 		myCollider = GetComponent<Collider>();
 		textureIndex = 0;
-		if (plrBodyTexture != null && plrBodyTexture.Length > 0)
-		{
-			setBodyTexture(plrBodyTexture[0]);
-		}
+		setBodyTexture(plrBodyTexture[0]);
 	}
 
 	public override void OnUpdate()
@@ -175,34 +172,27 @@ public class Player : Vehicle
 	/// </summary>
 	private void manageSteering()
 	{
-		float share = 0f;
-		if (maxSpeed > 0f)
-		{
-			share = speed.z / maxSpeed;
-		}
+		float share = speed.z / maxSpeed;
 		float x = base.transform.position.x + GamePlay.agent.inputHorizontal * steering * share * Time.deltaTime * 60f;
 		float minX = GamePlay.agent.minX;
 		float maxX = GamePlay.agent.maxX;
-		if (maxX > minX)
+		bool rails = (GamePlay.agent.gameType == 1 || GamePlay.agent.gameType == 2) && GamePlay.agent.raceStatus == 1 && reached == 0;
+		if (x <= minX)
 		{
-			bool rails = (GamePlay.agent.gameType == 1 || GamePlay.agent.gameType == 2) && GamePlay.agent.raceStatus == 1 && reached == 0;
-			if (x <= minX)
+			x = minX;
+			if (rails && sideHitFlag == 0)
 			{
-				x = minX;
-				if (rails && sideHitFlag == 0)
-				{
-					sideHitFlag = -1;
-					x = minX + railBounce;
-				}
+				sideHitFlag = -1;
+				x = minX + railBounce;
 			}
-			if (x >= maxX)
+		}
+		if (x >= maxX)
+		{
+			x = maxX;
+			if (rails && sideHitFlag == 0)
 			{
-				x = maxX;
-				if (rails && sideHitFlag == 0)
-				{
-					sideHitFlag = 1;
-					x = maxX - railBounce;
-				}
+				sideHitFlag = 1;
+				x = maxX - railBounce;
 			}
 		}
 		base.transform.position = new Vector3(x, base.transform.position.y, base.transform.position.z);
@@ -305,11 +295,11 @@ public class Player : Vehicle
 	}
 
 	/// <summary>
-	/// Knock-out mode: after a checkpoint the last car is out, and here that car is the player.
+	/// Knock-out mode: after a checkpoint the last car is out, and here that car is the player while a rival is left.
 	/// </summary>
 	private void manageKnockOut()
 	{
-		if (GamePlay.agent.knockOutFlag == 1 && rank == GamePlay.agent.totalOpponents + 1 && isKnockedOut == 0 && reached == 0)
+		if (GamePlay.agent.knockOutFlag == 1 && rank == GamePlay.agent.totalOpponents + 1 && GamePlay.agent.totalOpponents > 0 && isKnockedOut == 0 && reached == 0)
 		{
 			isKnockedOut = 1;
 			reached = (int)PlayerState.KNOCKED_OUT;
@@ -332,10 +322,7 @@ public class Player : Vehicle
 			return;
 		}
 		yVel = jumpSpeed;
-		if (AnimationHandling.agent != null)
-		{
-			AnimationHandling.agent.playJump();
-		}
+		AnimationHandling.agent.playJump();
 	}
 
 	/// <summary>
@@ -343,24 +330,14 @@ public class Player : Vehicle
 	/// </summary>
 	public void changeTexture()
 	{
-		if (plrBodyTexture == null || plrBodyTexture.Length == 0)
-		{
-			return;
-		}
 		textureIndex = (textureIndex + 1) % plrBodyTexture.Length;
 		setBodyTexture(plrBodyTexture[textureIndex]);
 	}
 
 	private void setBodyTexture(Texture tex)
 	{
-		if (plrRenderer != null)
-		{
-			plrRenderer.material.mainTexture = tex;
-		}
-		if (plrCapRenderer != null)
-		{
-			plrCapRenderer.material.mainTexture = tex;
-		}
+		plrRenderer.material.mainTexture = tex;
+		plrCapRenderer.material.mainTexture = tex;
 	}
 
 	/// <summary>
@@ -368,10 +345,7 @@ public class Player : Vehicle
 	/// </summary>
 	public void OffAnimations()
 	{
-		if (AnimationHandling.agent != null && AnimationHandling.agent.GetComponent<Animation>() != null)
-		{
-			AnimationHandling.agent.GetComponent<Animation>().Stop();
-		}
+		AnimationHandling.agent.GetComponent<Animation>().Stop();
 	}
 
 	private void OnTriggerEnter(Collider other)
@@ -412,10 +386,7 @@ public class Player : Vehicle
 			if (other.enabled)
 			{
 				other.enabled = false;
-				if (other.transform.childCount > 0 && other.transform.GetChild(0).GetComponent<MeshRenderer>() != null)
-				{
-					other.transform.GetChild(0).GetComponent<MeshRenderer>().material.color = Color.green;
-				}
+				other.transform.GetChild(0).GetComponent<MeshRenderer>().material.color = Color.green;
 				GamePlay.agent.knockOutLastOne();
 			}
 			return;
@@ -470,20 +441,17 @@ public class Player : Vehicle
 		if (GamePlay.agent.gameType == 4)
 		{
 			RollOn rollOn = opponent.GetComponent<RollOn>();
-			if (rollOn != null && rollOn.rollFlag)
+			if (rollOn.rollFlag)
 			{
 				return;
 			}
 			if (isSideHit(other))
 			{
 				OppTextureManager texture = opponent.GetComponent<OppTextureManager>();
-				if (texture != null && texture.number == GamePlay.agent.targetColor)
+				if (texture.number == GamePlay.agent.targetColor)
 				{
 					opponent.damageCar();
-					if (opponent.blackMaterial != null && opponent.body.GetComponent<MeshRenderer>() != null)
-					{
-						opponent.body.GetComponent<MeshRenderer>().material = opponent.blackMaterial;
-					}
+					opponent.body.GetComponent<MeshRenderer>().material = opponent.blackMaterial;
 					rollAway(opponent);
 					GamePlay.agent.totalDestroyed++;
 					GamePlay.agent.StartCoroutine(GamePlay.agent.showSmashedPopUp());
@@ -509,10 +477,6 @@ public class Player : Vehicle
 	/// </summary>
 	private bool isSideHit(Collider other)
 	{
-		if (myCollider == null)
-		{
-			myCollider = GetComponent<Collider>();
-		}
 		Bounds a = myCollider.bounds;
 		Bounds b = other.bounds;
 		float overlapX = Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x);
@@ -526,10 +490,6 @@ public class Player : Vehicle
 	private void rollAway(Opponent opponent)
 	{
 		RollOn rollOn = opponent.GetComponent<RollOn>();
-		if (rollOn == null)
-		{
-			return;
-		}
 		if (base.transform.position.x < opponent.transform.position.x)
 		{
 			rollOn.rollRight();

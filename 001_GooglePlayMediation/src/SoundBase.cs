@@ -40,10 +40,6 @@ public class SoundBase : MonoBehaviour
 		else
 		{
 			Destroy(gameObject);
-			return;
 		}
-
-		if (audioSource == null)
-			audioSource = GetComponent<AudioSource>();
 	}
 }

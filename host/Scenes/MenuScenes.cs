@@ -153,7 +153,6 @@ public static partial class MenuScenes
 
 		GameObject title = Build.UI("Title", canvas, 0, 280, 500, 80);
 		Image titleImage = Build.Add<Image>(title);
-		Build.Label("TitleText", title.transform, "Moto Racing");
 		MainMenu menu = Build.Add<MainMenu>(title);
 		menu.title = titleImage;
 		menu.deletePrefs = false;

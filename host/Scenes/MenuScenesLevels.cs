@@ -19,14 +19,11 @@ public static partial class MenuScenes
 		Transform canvas = Canvas("Canvas");
 
 		GameObject selObj = Build.UI("LevelSelection", canvas, 0, 0, ScreenW, ScreenH);
-		ScrollRect scroll = Build.Add<ScrollRect>(selObj);
-		scroll.horizontal = true;
-		scroll.vertical = false;
+		Build.Add<ScrollRect>(selObj);
 		LevelSelection sel = Build.Add<LevelSelection>(selObj);
 		sel.heading = Build.Label("Heading", selObj.transform, "", 0, 250);
 		// The strip's world x is 0, so a button's world x is its place on the strip.
 		GameObject strip = Build.UI("Levels", selObj.transform, -ScreenW / 2f, 0, Levels * LevelSpacing, 200);
-		scroll.content = (RectTransform)strip.transform;
 		sel.scrollRect = strip.transform;
 		sel.badgeImages = new Texture[] { Build.Tex("BadgeUnlocked"), Build.Tex("Badge1st"), Build.Tex("Badge2nd"), Build.Tex("Badge3rd") };
 		Texture lockTexture = Build.Tex("Lock");

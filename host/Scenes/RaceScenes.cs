@@ -61,10 +61,11 @@ public static partial class RaceScenes
 		gp.animateCamera = true;
 		gp.rotateCamera = true;
 		// 15 rivals (lap races hand them the 15 names picked for the review); chase and smash
-		// replace the count and the laps in Start. Knock-out has three checkpoints a lap.
+		// replace the count and the laps in Start. Knock-out has eight checkpoints a lap, so
+		// all 15 rivals can go out over its two laps.
 		gp.totalOpponents = 15;
 		gp.totalLaps = 2;
-		gp.totalCheckpoints = 3;
+		gp.totalCheckpoints = 8;
 		gp.colors = new Color[] { Color.red, Color.blue, Color.green, Color.yellow, Color.white };
 		gp.colorNames = new string[] { "Red", "Blue", "Green", "Yellow", "White" };
 		gp.gamePlayCanvases = new Transform[] { hud.canvas };

@@ -82,7 +82,6 @@ public static partial class RaceScenes
 		GameObject label = Build.Obj("OpponentLabel", root.transform);
 		label.transform.localPosition = new Vector3(0, 7.5f, 0);
 		TextMesh tm = label.AddComponent<TextMesh>();
-		tm.fontSize = 40;
 		GameObject labelBg = Mesh("LabelBg", label.transform, Vector3.zero, "LabelBg");
 
 		GameObject pointer = Mesh("TargetPointer", root.transform, new Vector3(0, 4f, 0), "TargetPointer");
@@ -174,6 +173,8 @@ public static partial class RaceScenes
 		GameObject go = Build.UI("KOLabel", null, 0, 0, 400, 50);
 		Text t = go.AddComponent<Text>();
 		t.fontSize = 30;
+		// Fades and goes, as a knocked-out rank dot does.
+		go.AddComponent<UIFadeOut>().shouldScale = true;
 		return Prefab(go).transform;
 	}
 

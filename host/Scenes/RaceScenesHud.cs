@@ -38,17 +38,14 @@ public static partial class RaceScenes
 		fuelMeter.AddComponent<Image>().color = Color.black;
 		fuelMeter.AddComponent<AkBarUpdater>();
 		Image fuel = Img("FuelFill", fuelMeter.transform, 0, 0, 156, 16);
-		fuel.type = Image.Type.Filled;
 		fuel.color = Color.yellow;
 		fuel.gameObject.AddComponent<FuelBar>();
 		GameObject healthMeter = Build.UI("HealthMeter", c, -150, 310, 160, 20);
 		healthMeter.AddComponent<Image>().color = Color.black;
 		Image health = Img("HealthFill", healthMeter.transform, 0, 0, 156, 16);
-		health.type = Image.Type.Filled;
 		health.color = Color.green;
 		health.gameObject.AddComponent<HealthBar>();
 		Image damage = Img("DamageMeter", c, 150, 340, 160, 16);
-		damage.type = Image.Type.Filled;
 		damage.color = Color.green;
 		damage.gameObject.AddComponent<HealthUI>()._color = Color.red;
 
@@ -78,9 +75,7 @@ public static partial class RaceScenes
 		hud.positionAlert.color = Color.red;
 		hud.positionAlert.enabled = false;
 		hud.targetIndicator = Img("TargetIndicator", c, 0, 300, 200, 24);
-		hud.targetIndicator.type = Image.Type.Filled;
 		Image inner = Img("TargetIndicatorFill", hud.targetIndicator.transform, 0, 0, 196, 20);
-		inner.type = Image.Type.Filled;
 		inner.color = Color.red;
 		hud.whiteAlertBg = Img("WhiteAlertBg", c, 0, 0, 1024, 768);
 		hud.whiteAlertBg.color = new Color(1, 1, 1, 0.6f);

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 public static partial class RaceScenes
 {
 	// One level's inspector values on its MapManager. A lap is 4000 units; at the player's top
-	// speed of 2 units a frame a rally or knock-out race of two laps takes about 70 s (4200 frames).
+	// speed of 2 units a frame a race of two laps takes about 70 s (4200 frames). Rallies from
+	// level 3 on run three laps, longer than one tank (10500 units), so they need a fuel can.
 	public struct LevelValues
 	{
 		public int laps, trackLength, levelPlayerSpeed, smashCount, smashColor, policeTargets;
@@ -15,7 +16,7 @@ public static partial class RaceScenes
 	public static LevelValues ValuesOf(int level)
 	{
 		LevelValues v;
-		v.laps = 2;
+		v.laps = level < 3 ? 2 : 3;
 		v.trackLength = 4000;
 		// Opponents' top speeds are levelPlayerSpeed / 17.5 x 0.55..0.95, so 1.1..1.9 against the
 		// player's 2.

@@ -55,7 +55,6 @@ public static partial class RaceScenes
 		Transform coinsBox = StatsBox("CoinsBox", p, 20);
 		Build.Label("CoinsTitle", coinsBox, "coins", -180, 0);
 		s.coinsBar = Img("CoinsBar", coinsBox, -20, -20, 200, 10);
-		s.coinsBar.type = Image.Type.Filled;
 		s.score_2 = Build.Label("CoinsScore", coinsBox, "", 80, 0);
 		s.scoreMaximum_2 = Build.Label("CoinsScoreMaximum", coinsBox, "", 160, 0);
 		RawImage coinsIcon = Raw("CoinsIcon", coinsBox, -60, 0, 40, 40);
@@ -65,7 +64,6 @@ public static partial class RaceScenes
 		s.fuelBarBg = Img("FuelBarBg", fuelBox, -20, -20, 200, 10);
 		s.fuelBarBg.color = Color.black;
 		s.fuelBar = Img("FuelBarFill", s.fuelBarBg.transform, 0, 0, 196, 8);
-		s.fuelBar.type = Image.Type.Filled;
 		s.fuelBar.color = Color.yellow;
 		s.score_3 = Build.Label("FuelScore", fuelBox, "", 80, 0);
 		s.thirdIcon = Raw("FuelIcon", fuelBox, -60, 0, 40, 40);

@@ -1,5 +1,6 @@
 // Stands in for the platform's billing (in-app purchase) service that JCBridge and PurchaseManager talk to:
-// every purchase is answered unpaid and nothing is owned, unless a test calls PayForTests(true).
+// every purchase is answered unpaid and nothing is owned, unless a test calls PayForTests(true). A paid Purchase
+// is kept as owned; a paid PurchaseConsumable is not.
 using System.Collections.Generic;
 
 public static class BillingService
@@ -15,6 +16,12 @@ public static class BillingService
 		if (!owned.Contains(product))
 			owned.Add(product);
 		return true;
+	}
+
+	/// <summary>Asks the store to buy consumable product n; true only when paid, and it is never owned.</summary>
+	public static bool PurchaseConsumable(int product)
+	{
+		return pays;
 	}
 
 	/// <summary>What the player owns: empty unless a test's paid purchase made one.</summary>

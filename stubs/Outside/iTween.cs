@@ -49,10 +49,10 @@ public class iTween : MonoBehaviour
 		return table;
 	}
 
-	/// <summary>Moves to `position` (Vector3 or Transform) and/or `x`, `y`, `z`; `islocal` for local space.</summary>
+	/// <summary>Moves to `position` (a Vector3) and/or `x`, `y`, `z`; `islocal` for local space.</summary>
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Move); }
 
-	/// <summary>Scales (local scale) to `scale` (Vector3 or Transform) and/or `x`, `y`, `z`.</summary>
+	/// <summary>Scales (local scale) to `scale` (a Vector3) and/or `x`, `y`, `z`.</summary>
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Scale); }
 
 	/// <summary>Shakes the position by up to `amount` (or `x`, `y`, `z`), fading out, then puts it back.</summary>
@@ -99,11 +99,8 @@ public class iTween : MonoBehaviour
 		tween.time = Number(a, "time", 1f);
 		tween.delay = Number(a, "delay", 0f);
 		tween.isLocal = a["islocal"] is bool local && local;
-		object easeArg = a["easetype"];
-		if (easeArg is EaseType et)
+		if (a["easetype"] is EaseType et)
 			tween.ease = et;
-		else if (easeArg is string name && Enum.TryParse(name, true, out EaseType parsed))
-			tween.ease = parsed;
 		running.RemoveAll(t => t == null || t.ended);
 		running.Add(tween);
 	}
@@ -130,8 +127,6 @@ public class iTween : MonoBehaviour
 			to = from;
 			if (args["position"] is Vector3 p)
 				to = p;
-			else if (args["position"] is Transform pt)
-				to = isLocal ? pt.localPosition : pt.position;
 			to = Axes(to);
 			break;
 		case Kind.Scale:
@@ -139,8 +134,6 @@ public class iTween : MonoBehaviour
 			to = from;
 			if (args["scale"] is Vector3 s)
 				to = s;
-			else if (args["scale"] is Transform st)
-				to = st.localScale;
 			to = Axes(to);
 			break;
 		case Kind.Shake:
@@ -220,11 +213,7 @@ public class iTween : MonoBehaviour
 		GameObject receiver = args["oncompletetarget"] as GameObject;
 		if (receiver == null)
 			receiver = self;
-		object param = args["oncompleteparams"];
-		if (param != null)
-			receiver.SendMessage(method, param, SendMessageOptions.DontRequireReceiver);
-		else
-			receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+		receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void Dispose()

@@ -27,8 +27,7 @@ namespace UnityEngine
 		public bool loop;
 		public bool playOnAwake = true;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public float time;
+		float played;
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
@@ -36,13 +35,13 @@ namespace UnityEngine
 		public void Play()
 		{
 			playing = clip != null;
-			time = 0f;
+			played = 0f;
 		}
 
 		public void Stop()
 		{
 			playing = false;
-			time = 0f;
+			played = 0f;
 		}
 
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
@@ -60,11 +59,11 @@ namespace UnityEngine
 		{
 			if (!playing)
 				return;
-			time += Time.deltaTime * Mathf.Abs(pitch);
-			if (clip != null && time >= clip.length)
+			played += Time.deltaTime;
+			if (clip != null && played >= clip.length)
 			{
 				if (loop)
-					time = clip.length > 0f ? time % clip.length : 0f;
+					played = clip.length > 0f ? played % clip.length : 0f;
 				else
 					Stop();
 			}

@@ -4,9 +4,6 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : MonoBehaviour
 	{
 		public float speed = 3.5f;
-		public float stoppingDistance;
-		public bool isStopped;
-		public bool updateRotation = true;
 		Vector3 target;
 		bool hasTarget;
 
@@ -19,16 +16,16 @@ namespace UnityEngine.AI
 
 		void Update()
 		{
-			if (!hasTarget || isStopped)
+			if (!hasTarget)
 				return;
 			Vector3 to = target - transform.position;
 			float dist = to.magnitude;
-			if (dist <= stoppingDistance || dist <= 0f)
+			if (dist <= 0f)
 				return;
-			float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
+			float step = Mathf.Min(speed * Time.deltaTime, dist);
 			Vector3 dir = to / dist;
 			transform.position = transform.position + dir * step;
-			if (updateRotation && (dir.x != 0f || dir.z != 0f))
+			if (dir.x != 0f || dir.z != 0f)
 				transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0f, dir.z));
 		}
 	}

@@ -105,7 +105,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public int fontSize;
 	}
 
 	// Camera.main is the first enabled camera on an active object tagged MainCamera, else the first such camera.

@@ -21,10 +21,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Filled }
-
 		public Sprite sprite;
-		public Type type;
 		float fill = 1f;
 
 		public float fillAmount
@@ -63,9 +60,6 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		public RectTransform content;
-		public bool horizontal = true;
-		public bool vertical = true;
 	}
 
 	// One vertex of a UI mesh.

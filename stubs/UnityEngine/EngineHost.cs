@@ -87,13 +87,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && Runs(b)) Call(b, "Update", null);
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.Ready(false)) c.Step();
+				if (c.Ready()) c.Step();
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && Runs(b)) Call(b, "LateUpdate", null);
 			RunInvokes();
 			Physics.CheckTriggers(touching);
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.Ready(true)) c.Step();
 			RunDestroys();
 			// loads asked for during this frame; a single load asked for by the new scene's Awake waits a frame
 			var loads = pendingLoads.ToArray();
@@ -176,7 +174,6 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour b) || b.destroyed || !go.activeInHierarchy) continue;
 				if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-				if (!b.destroyed && b._enabled && !b.enableSent && go.activeInHierarchy) { b.enableSent = true; Call(b, "OnEnable", null); }
 			}
 		}
 
@@ -199,22 +196,12 @@ namespace UnityEngine
 			foreach (GameObject g in ActiveSubtree(go).ToArray())
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour b && !b.destroyed)
-					{
 						foreach (Coroutine co in coroutines.ToArray()) if (co.owner == b) co.Stop();
-						if (b.enableSent) { b.enableSent = false; Call(b, "OnDisable", null); }
-					}
 		}
 
 		internal static void ComponentAdded(Component c)
 		{
 			if (building == 0 && c is MonoBehaviour && c.gameObject.activeInHierarchy) AwakeObject(c.gameObject);
-		}
-
-		internal static void EnabledChanged(Behaviour beh)
-		{
-			if (!(beh is MonoBehaviour b) || building > 0 || b.destroyed || !b.gameObject.activeInHierarchy || !b.awoken) return;
-			if (b._enabled && !b.enableSent) { b.enableSent = true; Call(b, "OnEnable", null); }
-			else if (!b._enabled && b.enableSent) { b.enableSent = false; Call(b, "OnDisable", null); }
 		}
 
 		// ================= destruction =================
@@ -232,14 +219,9 @@ namespace UnityEngine
 				List<GameObject> all = new List<GameObject>();
 				Collect(go, all);
 				if (messages)
-				{
-					foreach (GameObject g in all)
-						foreach (Component c in g.components.ToArray())
-							if (c is MonoBehaviour b && !b.destroyed && b.enableSent) { b.enableSent = false; Call(b, "OnDisable", null); }
 					foreach (GameObject g in all)
 						foreach (Component c in g.components.ToArray())
 							if (c is MonoBehaviour b && !b.destroyed && b.awoken) Call(b, "OnDestroy", null);
-				}
 				if (go.transform._parent != null) go.transform._parent.children.Remove(go.transform);
 				go.transform._parent = null;
 				foreach (GameObject g in all)
@@ -255,11 +237,7 @@ namespace UnityEngine
 			}
 			else if (obj is Component comp)
 			{
-				if (messages && comp is MonoBehaviour b && !b.destroyed)
-				{
-					if (b.enableSent) { b.enableSent = false; Call(b, "OnDisable", null); }
-					if (b.awoken) Call(b, "OnDestroy", null);
-				}
+				if (messages && comp is MonoBehaviour b && !b.destroyed && b.awoken) Call(b, "OnDestroy", null);
 				comp.gameObject.components.Remove(comp);
 				Forget(comp);
 			}

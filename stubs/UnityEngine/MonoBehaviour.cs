@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started, enableSent;
+		internal bool awoken, started;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -53,7 +53,6 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	// A running coroutine: resumes after Update once its wait is over.
 	public sealed class Coroutine : YieldInstruction
@@ -64,8 +63,6 @@ namespace UnityEngine
 		internal bool done;
 		int waitFrame;
 		double resumeTime;
-		internal bool endOfFrame;
-		Coroutine waitOn;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -74,13 +71,9 @@ namespace UnityEngine
 
 		internal void Stop() { done = true; EngineHost.coroutines.Remove(this); }
 
-		internal bool Ready(bool endPhase)
+		internal bool Ready()
 		{
-			if (done) return false;
-			if (endOfFrame) return endPhase;
-			if (endPhase) return false;
-			return Time.frameCount > waitFrame && Time.timeD >= resumeTime - 1e-6
-				&& (waitOn == null || waitOn.done);
+			return !done && Time.frameCount > waitFrame && Time.timeD >= resumeTime - 1e-6;
 		}
 
 		internal void Step()
@@ -98,17 +91,11 @@ namespace UnityEngine
 			if (!more)
 			{
 				Stop();
-				// a coroutine waiting on this one resumes at once, as in the engine
-				foreach (Coroutine c in EngineHost.coroutines.ToArray())
-					if (c.waitOn == this && !c.endOfFrame) c.Step();
 				return;
 			}
 			object y = routine.Current;
-			waitFrame = Time.frameCount; resumeTime = 0; endOfFrame = false; waitOn = null;
+			waitFrame = Time.frameCount; resumeTime = 0;
 			if (y is WaitForSeconds ws) resumeTime = Time.timeD + ws.seconds;
-			else if (y is WaitForEndOfFrame) endOfFrame = true;
-			else if (y is Coroutine co) waitOn = co;
-			else if (y is IEnumerator e) waitOn = owner.StartCoroutine(e);
 		}
 	}
 

@@ -182,15 +182,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		internal bool _enabled = true;
-		public bool enabled
-		{
-			get { return _enabled; }
-			set
-			{
-				if (_enabled == value) return;
-				_enabled = value;
-				EngineHost.EnabledChanged(this);
-			}
-		}
+		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 	}
 }
