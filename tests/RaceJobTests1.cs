@@ -47,6 +47,7 @@ public class RaceJobTests1 : RaceTest
 		Vector2 mapStart = point.anchoredPosition;
 		var lapPopUps = new HashSet<string>();
 		var mapPoints = new HashSet<Vector2>();
+		var bends = new HashSet<(float start, float end)>();
 		float fuelBeforeCan = 0, fuelAfterCan = 0, bend = 0;
 		int bestRank = 16, frames = 0;
 		bool finished = DriveUntil(() =>
@@ -61,6 +62,7 @@ public class RaceJobTests1 : RaceTest
 				lapPopUps.Add(lapPopUp.GetComponent<Text>().text);
 			mapPoints.Add(point.anchoredPosition);
 			bend = Mathf.Max(bend, Mathf.Abs(Game.controller._V_CW_Bend_Y));
+			bends.Add((Game.bendStartDistance, Game.bendEndDistance));
 			bestRank = Mathf.Min(bestRank, Car.rank);
 			return Car.reached != 0;
 		}, 9000, aimX: () => Car.distance % Game.lapLength > 900 && Car.distance % Game.lapLength < 2100 ? 8f : 0f);
@@ -71,6 +73,12 @@ public class RaceJobTests1 : RaceTest
 		Assert.Contains("Last Lap", lapPopUps);
 		Assert.True(mapPoints.Count > 20 && !mapPoints.All(p => p == mapStart));
 		Assert.True(bend > 0.5f);
+		// Three bends a lap, the last ending over the start line on the next lap.
+		Assert.True(bends.Count >= 9);
+		Assert.All(bends, b => Assert.True(b.end > b.start, b.ToString()));
+		// The rivals' start boost is over, and each runs at its own top speed.
+		Assert.False(Opponent.isNitroAtStart);
+		Assert.All(Opponents, o => Assert.True(o.maxSpeed > 1f));
 		Assert.True(EngineHost.AllObjects.Count(o => o.name == "SignBoard(Clone)") > 0);
 		Assert.True(fuelAfterCan > fuelBeforeCan, "fuel can not picked: " + fuelBeforeCan + " -> " + fuelAfterCan);
 		Assert.True(Game.fuel < 105);

@@ -18,8 +18,8 @@ public class RaceJobTests2 : RaceTest
 		// Tilt steering is chosen, so the steer buttons are hidden.
 		Assert.Equal((false, false), (Active("RightButton"), Active("LeftButton")));
 
-		// The accelerator held, then held with the phone tilted right, then let go: the car speeds up,
-		// moves right, coasts.
+		// The accelerator (a held texture, an Image and no RawImage) held, then held with the phone
+		// tilted right, then let go: the car speeds up, moves right, coasts.
 		float x = Car.transform.position.x;
 		Do("hold AccelerateButton 60");
 		Assert.True(Car.speed.z > 1f);
@@ -54,6 +54,8 @@ public class RaceJobTests2 : RaceTest
 	[Fact]
 	public void Job16_Pause_ShowsItsMenuAndAnInterstitial_ResumeGoesOn()
 	{
+		int closed = 0;
+		GoogleMobileAdsHandler.OnInterstatialAdClosed += () => closed++;
 		StartRace(1);
 		DriveUntil(() => Car.distance > 100, 600);
 		Assert.Equal(0, Count(Ad));
@@ -69,6 +71,10 @@ public class RaceJobTests2 : RaceTest
 		DriveUntil(() => false, 30);
 		Assert.NotEqual(frozen.Item1, TextOf("DistanceLabel"));
 		Assert.NotEqual(frozen.Item2, TextOf("TimeLabel"));
+
+		// Paused again before the next ad has loaded: no ad, but its closed event still comes.
+		Do("click PauseButton", "click ResumeButton");
+		Assert.Equal((1, 2), (Count(Ad), closed));
 	}
 
 	[Fact]
@@ -337,8 +343,8 @@ public class RaceJobTests2 : RaceTest
 		Do("click CrashResumeButton");
 		Assert.Equal("1", Fill("HealthFill"));
 
-		// Running into the back of a car ahead is a crash too.
-		Frames(40);
+		// Running into the back of a car ahead is a crash too (back to the middle first).
+		DriveUntil(() => false, 120);
 		Opponent ahead = Opponents.Where(o => o.transform.position.z > Car.transform.position.z + 5).OrderBy(o => o.transform.position.z).First();
 		Assert.True(DriveUntil(Crashed, 900, aimX: () => ahead.transform.position.x));
 		Assert.Equal((0, 1), (Player.sideHitFlag, Player.opponentHitFlag));

@@ -134,6 +134,10 @@ public class AnimationHandling : MonoBehaviour {
 			else if(GamePlay.player.speed.z < 0)
 			{
 				// Negative speed plays RIDING backwards, clamped at −1.
+				if(!anim.IsPlaying("RIDING") && !anim.IsPlaying("JUMP"))
+				{
+					anim.CrossFade("RIDING");
+				}
 				anim["RIDING"].speed = GamePlay.player.speed.z;
 				
 				if(anim["RIDING"].speed < -1)

@@ -98,7 +98,7 @@ public class ButtonListener : MonoBehaviour
 
 		// The held texture stands in for the enter, down and hold states; without it the texture
 		// never changes.
-		if( heldTexture != null )
+		if( rawImageComponent!=null && heldTexture != null )
 		{
 			buttonEnter = heldTexture;
 			buttonDown = heldTexture;
@@ -247,8 +247,8 @@ public class ButtonListener : MonoBehaviour
 					#endregion
 					
 					#region TOUCH CANCELED (4)
-					// Canceled touches are handled like ended ones, so a canceled touch inside the
-					// button still fires OnButtonClicked.
+					// Canceled touches are handled like ended ones, but a canceled touch inside the
+					// button exits it instead of firing OnButtonClicked.
 					if ((touch.phase == TouchPhase.Canceled)) {
 
 					
@@ -269,7 +269,7 @@ public class ButtonListener : MonoBehaviour
 								iTween.ScaleTo(gameObject,iTween.Hash("scale",ActualScale,"time",0.5f,"easetype",iTween.EaseType.easeOutElastic)) ;
 							}
 							
-							OnButtonClicked() ;
+							OnButtonExit() ;
 							if( imageComponent!=null )
 							{
 								imageComponent.color = normalColor ;
@@ -403,7 +403,7 @@ public class ButtonListener : MonoBehaviour
 								iTween.ScaleTo(gameObject,iTween.Hash("scale",ActualScale,"time",0.5f,"easetype",iTween.EaseType.easeOutElastic)) ;
 							}
 							
-							OnButtonClicked() ;
+							OnButtonExit() ;
 							if( imageComponent!=null )
 							{
 								imageComponent.color = normalColor ;
@@ -538,7 +538,7 @@ public class ButtonListener : MonoBehaviour
 								iTween.ScaleTo(gameObject,iTween.Hash("scale",ActualScale,"time",0.5f,"easetype",iTween.EaseType.easeOutElastic)) ;
 							}
 							
-							OnButtonClicked() ;
+							OnButtonExit() ;
 							if( imageComponent!=null )
 							{
 								imageComponent.color = normalColor ;

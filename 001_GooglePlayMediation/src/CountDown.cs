@@ -117,9 +117,8 @@ public class CountDown: MonoBehaviour
 	{
 		float startTime = Time.time;
 		var endTime = 1; //one second
-		// The loop only runs while the current time is past startTime plus one second, and that is
-		// false on the first check, so only the end message is printed.
-		while (Time.time > startTime+endTime)
+		// The loop runs for one second after GO!, then the end message is printed.
+		while (Time.time < startTime+endTime)
 		{
 			print ("Time Counting : ");
 			yield return null;

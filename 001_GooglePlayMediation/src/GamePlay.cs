@@ -403,7 +403,6 @@ public class GamePlay : MonoBehaviour {
             } else
             {
                 if (bend > 0) {
-                    bend = 0;
 
                     bend -= player.speed.z / 50.0f;
                     skyMaterial.mainTextureOffset = new Vector2(skyMaterial.mainTextureOffset.x + player.speed.z / 1000f, skyMaterial.mainTextureOffset.y);
@@ -432,7 +431,6 @@ public class GamePlay : MonoBehaviour {
                     }
                 }
                 if (bend < 0) {
-                    bend = 0;
 
                     bend += player.speed.z / 50.0f;
                     skyMaterial.mainTextureOffset = new Vector2(skyMaterial.mainTextureOffset.x - player.speed.z / 1000f, skyMaterial.mainTextureOffset.y);
@@ -832,10 +830,9 @@ public class GamePlay : MonoBehaviour {
             positionPopUpLabel.gameObject.SetActive(false);
         }
         if (player.rank != previousRank && gameType != 3 && gameType != 4) {
-            // StopCoroutine is given a new enumerator here, so it does not stop the running
-            // pop-up. Overlapping pop-ups can hide the label early.
-            StopCoroutine(showPositionPopUp());
-            StartCoroutine(showPositionPopUp());
+            // Started and stopped by name, so a new rank restarts the pop-up's second.
+            StopCoroutine("showPositionPopUp");
+            StartCoroutine("showPositionPopUp");
             previousRank = player.rank;
         }
         if (player.lap != previousLap && gameType != 3 && gameType != 4) {

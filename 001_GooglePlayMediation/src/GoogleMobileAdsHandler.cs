@@ -136,7 +136,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	{
 		_time += Time.deltaTime;
 		// Every INVOKE_REWARD_AD_TIME seconds (default 5) missing ads are re-requested, which
-		// retries failed loads without handling the failure events.
+		// retries failed loads.
 		if(_time > INVOKE_REWARD_AD_TIME)
 		{
 			_time = 0;
@@ -154,7 +154,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	{
 		// A fresh InterstitialAd is built for each load, since a shown interstitial is destroyed
 		// on close.
-		if(interstitial == null || !interstitial.IsLoaded())
+		if(interstitial == null)
 		{
 			this.interstitial = new InterstitialAd(instertialAdId);
 			SubscribeToInterstitalAd();
@@ -165,12 +165,12 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	
 	public void ShowInstertialAd()
 	{
-		if(interstitial != null)
+		if(interstitial != null && interstitial.IsLoaded())
 		{
 			interstitial.Show();
 			return;
 		}
-		// With no interstitial the closed event still fires so listeners waiting on it are not
+		// With no loaded interstitial the closed event still fires so listeners waiting on it are not
 		// left stalled.
 		GoogleMobileAdsHandler.OnInterstatialAdClosed();
 	}
@@ -182,7 +182,8 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	
 	public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
-		
+		interstitial.Destroy();
+		interstitial = null;
 	}
 	
 	public void HandleOnAdOpened(object sender, EventArgs args)
@@ -193,9 +194,9 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	public void HandleOnAdClosed(object sender, EventArgs args)
 	{
 		GoogleMobileAdsHandler.OnInterstatialAdClosed();
-		// Destroyed after closing; the next timer tick sees it as not loaded and creates a
-		// replacement.
+		// Destroyed after closing; the next timer tick sees none and creates a replacement.
 		interstitial.Destroy();
+		interstitial = null;
 	}
 	
 	public void HandleOnAdLeavingApplication(object sender, EventArgs args)

@@ -245,8 +245,8 @@ public class LevelSelection : MonoBehaviour
     {
         Vector3 pos = alert.position;
         iTween.Stop(alert.gameObject);
-        // Always names the level after focusedLevel, whichever button was pressed.
-        string dispString = "Please Unlock\nLevel " + (focusedLevel + 1) + " First.";
+        // Names the level before the pressed one, which is still locked.
+        string dispString = "Please Unlock\nLevel " + (num - 1) + " First.";
 
         // Reparenting to the button keeps the alert above it while it scales in.
         alert.parent = _btn.transform;

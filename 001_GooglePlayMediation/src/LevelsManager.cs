@@ -157,7 +157,7 @@ public class LevelsManager : MonoBehaviour {
             scrollSpeed = Input.mousePosition.x - prevX;
             prevX = Input.mousePosition.x;
             // Dragging cancels any snap tween in progress.
-            iTween.Stop(gameObject);
+            iTween.Stop(dummyObj);
 
             centerFlag = 1;
         }

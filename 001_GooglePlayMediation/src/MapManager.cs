@@ -188,7 +188,7 @@ public class MapManager : MonoBehaviour {
 			RectTransform nextPathPoint 	= waypointsParent.GetChild(nextIndex) as RectTransform;
 			
 			// dist sums segments up to the bend start and dist2 up to the bend end; a wrapped end
-			// gives a dist2 smaller than dist.
+			// is a lap further on, added below.
 			if(i<=bendStartIndex-1)
 			{
 				dist += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
@@ -198,6 +198,10 @@ public class MapManager : MonoBehaviour {
 			{
 				dist2 += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
 			}
+		}
+		if(bendEndIndex<bendStartIndex)
+		{
+			dist2 += totalDistance;
 		}
 		
 		// Map fraction scaled to world distance, e.g. dist 250 of total 1000 with lapLength 4000

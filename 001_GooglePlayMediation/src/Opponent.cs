@@ -481,11 +481,12 @@ public class Opponent : Vehicle
 		if (GamePlay.agent.raceStatus == 1 && isNitroAtStart)
 		{
 			isNitroOn = 1;
-			if (nitroFlag)
+			if (!nitroFlag)
 			{
 				nitroFlag = true;
-				startSpeed = maxSpeed;
 			}
+			// The flags are shared, so every rival keeps its own speed for the restore below.
+			startSpeed = maxSpeed;
 			if (speed.z < maxSpeed * 1.5f)
 			{
 				speed.z += acceleration * 6f;

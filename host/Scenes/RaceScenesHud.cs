@@ -99,7 +99,7 @@ public static partial class RaceScenes
 	}
 
 	// The on-screen controls: 1 accelerate, 2 right, 3 left (2 and 3 hide with tilt steering),
-	// 4 nitro, 5 change skin, 6 jump (4 and 6 move to y -240 with tilt).
+	// 4 nitro, 5 change skin, 6 jump (4 and 6 move to y -240 with tilt). Each has a held texture.
 	static void BuildControls(Transform c, GamePlay gp)
 	{
 		Control("AccelerateButton", c, 1, 400, -280, 120, 120);
@@ -115,6 +115,7 @@ public static partial class RaceScenes
 		ButtonResponder_Controls b = Listener<ButtonResponder_Controls>(name, c, x, y, w, h);
 		b.buttonNumber = number;
 		b.scaleOnHold = true;
+		b.heldTexture = Build.Tex(name + "Held");
 	}
 
 	// The pause button and the pause menu it shows (resume, restart, level selection).

@@ -46,14 +46,14 @@ public static partial class RaceScenes
 			selecter.maps[level - 1] = BuildMap(level, mini.transform, coinSets);
 	}
 
-	// Nine waypoints on a closed loop (the bends run 1-4 and 5-8, then the loop starts again),
+	// Twelve waypoints on a closed loop (the bends run 1-4, 5-8 and 9 over the start line to 0),
 	// the player's marker and its unrotated twin, and three pickup groups per lap.
 	static Transform BuildMap(int level, Transform parent, Transform[] coinSets)
 	{
 		GameObject map = Build.UI("Map_" + level, parent, 0, 0, 200, 200);
 		MapManager mm = map.AddComponent<MapManager>();
 		RectTransform waypoints = (RectTransform)Build.UI("Waypoints", map.transform, 0, 0, 200, 200).transform;
-		const int count = 9;
+		const int count = 12;
 		for (int k = 0; k < count; k++)
 		{
 			// A wobbly circle: the radius changes with the level so each track has its own shape.
