@@ -1,4 +1,4 @@
-// The rules the menu-side jobs rest on: locked and unlocked paths, unpaid and paid store, first and later launch.
+// The rules the menu side rests on: locked and unlocked paths, unpaid and paid store, first and later launch.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -129,9 +129,9 @@ public class MenuRuleTests : HostTest
 		LaunchSaved(("GameType", 1), ("LevelRank_2", 0), ("FreshLevelUnlocked", 2), ("SelectedLevel", 1));
 		Do("scene LevelsManager", "click LevelButton(Clone) 1");
 		Assert.Equal("LevelsManager", Scene);
-		Assert.Equal(1, MenuJobTests.Centred());
+		Assert.Equal(1, MenuTests.Centred());
 		Do("frames 240");
-		Assert.Equal((2, "Theme2"), (MenuJobTests.Centred(), TextureOf("Theme")));
+		Assert.Equal((2, "Theme2"), (MenuTests.Centred(), TextureOf("Theme")));
 		Assert.False(Active("ThemeLock"));
 		Assert.Equal(0, PlayerPrefs.GetInt("FreshLevelUnlocked"));
 		Do("click LevelButton(Clone) 2");

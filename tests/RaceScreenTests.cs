@@ -1,17 +1,17 @@
-// Race jobs 15-20 and 26 of PLAN.md (controls, pause, crash alert, help, results, tally, screen
-// helpers), driven through the host's GamePlay scene as a player would, then the rules they rest on.
+// Controls, pause, crash alert, help, results, tally and the screen helpers, driven through the
+// host's GamePlay scene as a player would, then the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class RaceJobTests2 : RaceTest
+public class RaceScreenTests : RaceTest
 {
 	const string Ad = "[ads] interstitial shown";
 
 	[Fact]
-	public void Job15_Controls_AccelerateTiltNitroJumpAndSkin()
+	public void Controls_AccelerateTiltNitroJumpAndSkin()
 	{
 		StartRace(1);
 		Assert.True(Until(() => Game.raceStatus == 1, 400));
@@ -52,7 +52,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job16_Pause_ShowsItsMenuAndAnInterstitial_ResumeGoesOn()
+	public void Pause_ShowsItsMenuAndAnInterstitial_ResumeGoesOn()
 	{
 		int closed = 0;
 		GoogleMobileAdsHandler.OnInterstatialAdClosed += () => closed++;
@@ -78,7 +78,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job17_CrashAlert_ResumeRestartAndLevelSelection()
+	public void CrashAlert_ResumeRestartAndLevelSelection()
 	{
 		StartRace(1);
 		// Into the right rail: the alert, with an interstitial.
@@ -103,7 +103,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job18_HelpPopUp_SmashAndChase_HelpResumeDontShowAgain()
+	public void HelpPopUp_SmashAndChase_HelpResumeDontShowAgain()
 	{
 		// Five more rally and five more smash levels open: smash is earned now, chase on the next visit.
 		LaunchSaved(Enumerable.Range(2, 5).SelectMany(i => new[] { ("LevelRank_" + i, 0), ("SCLevelRank" + i, 0) }).ToArray());
@@ -143,10 +143,10 @@ public class RaceJobTests2 : RaceTest
 		Assert.Equal(0, Game.raceStatus);
 	}
 
-	// A first top-three finish: the standings and time (job 19), the tally (job 20), the rank and the
+	// A first top-three finish: the standings and time, the tally, the rank and the
 	// next level stored, and both level pickers showing the next level open.
 	[Fact]
-	public void Job19_20_RallyWin_StandingsBestTimeTallyAndTheNextLevelInBothPickers()
+	public void RallyWin_StandingsBestTimeTallyAndTheNextLevelInBothPickers()
 	{
 		StartRace(1);
 		Assert.True(DriveUntil(() => Car.reached != 0, 6000));
@@ -194,7 +194,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job26_RaceScreenHelpers_HudBarsGradientSignsSirensAnimationsSkinsMapAndTheme()
+	public void RaceScreenHelpers_HudBarsGradientSignsSirensAnimationsSkinsMapAndTheme()
 	{
 		StartRace(1, 2);
 		// Level 2's map is kept and the others go; its theme gives the sky and the road blocks.
@@ -246,7 +246,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job26_KnockOutHud_ThePositionAlertBlinksWhileLast()
+	public void KnockOutHud_ThePositionAlertBlinksWhileLast()
 	{
 		StartRace(2);
 		// Last at the start: the position alert blinks until the car overtakes.
@@ -265,7 +265,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Job26_MenuScreenHelpers_ScalingScrollingTextBlinkLabelPersistenceAndFade()
+	public void MenuScreenHelpers_ScalingScrollingTextBlinkLabelPersistenceAndFade()
 	{
 		Launch();
 		Assert.Equal("---", TextOf("RecordLabel"));
@@ -304,7 +304,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_PauseIsIgnoredBeforeGo_AndHoldsTheWholeRaceUntilResume()
+	public void PauseIsIgnoredBeforeGo_AndHoldsTheWholeRaceUntilResume()
 	{
 		StartRace(1);
 		Frames(60);
@@ -330,7 +330,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_CrashAlert_EitherRailOrAnOpponentHit_OnceUntilItsGraceEnds()
+	public void CrashAlert_EitherRailOrAnOpponentHit_OnceUntilItsGraceEnds()
 	{
 		StartRace(1);
 		Assert.True(DriveUntil(Crashed, 600, aimX: () => -30f));
@@ -352,7 +352,7 @@ public class RaceJobTests2 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_RallyReplay_ASlowerTimeKeepsTheBestTime_ABetterRankReplaces()
+	public void RallyReplay_ASlowerTimeKeepsTheBestTime_ABetterRankReplaces()
 	{
 		Launch();
 		PlayerPrefs.SetInt("LevelRank_1", 2);
@@ -373,7 +373,7 @@ public class RaceJobTests2 : RaceTest
 
 	// Knock-out's results are stored by the stats screen alone.
 	[Fact]
-	public void Rule_KnockOutReplay_TheStatsScreenStoresABetterRank_KeepsTheBestScore_AddsToTheCoins()
+	public void KnockOutReplay_TheStatsScreenStoresABetterRank_KeepsTheBestScore_AddsToTheCoins()
 	{
 		LaunchSaved(("CheckpointLevelRank1", 2), ("CheckpointFinalScore1", 999), ("TotalCoins", 100));
 		Do("click KnockOutButton", "click Level1");

@@ -1,13 +1,14 @@
-// One test per menu-side job of PLAN.md (1-10, 21-25, 27), driven through the host's scenes as a player would.
+// One test per menu-side task (launch, menu, unlocks, store, flag, level pickers, review, shop, ads, sharing,
+// enemies), driven through the host's scenes as a player would.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobTests : HostTest
+public class MenuTests : HostTest
 {
 	[Fact]
-	public void Job01_FirstLaunchSetsUpProgress_LaterLaunchKeepsIt()
+	public void FirstLaunchSetsUpProgress_LaterLaunchKeepsIt()
 	{
 		Launch();
 		Assert.Equal(1, Count("Fist....."));
@@ -22,7 +23,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job02_MainMenu_Help_DriftAndLockedAlerts_NameAndMode()
+	public void MainMenu_Help_DriftAndLockedAlerts_NameAndMode()
 	{
 		Launch();
 		Do("click HelpButton");
@@ -45,7 +46,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job03_FiveRallyLevelsUnlockSmashAndCrash_WithOneCongratulation()
+	public void FiveRallyLevelsUnlockSmashAndCrash_WithOneCongratulation()
 	{
 		LaunchSaved(("LevelRank_2", 1), ("LevelRank_3", 1), ("LevelRank_4", 2), ("LevelRank_5", 3), ("LevelRank_6", 0));
 		Assert.False(Active("SmashCrashLock"));
@@ -61,7 +62,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job04_BuyingALockedModeFromItsAlertUnlocksIt()
+	public void BuyingALockedModeFromItsAlertUnlocksIt()
 	{
 		Launch();
 		BillingService.PayForTests(true);
@@ -76,7 +77,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job05_PickAFlag()
+	public void PickAFlag()
 	{
 		Launch();
 		Assert.Equal("Flag2", TextureOf("FlagButton"));
@@ -89,7 +90,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job06_LevelSelection_LocksBadgesPlayLockedFeedbackBack()
+	public void LevelSelection_LocksBadgesPlayLockedFeedbackBack()
 	{
 		LaunchSaved(("LevelRank_1", 1), ("LevelRank_2", 0));
 		Do("click RallyButton");
@@ -112,7 +113,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job07_FreshlyWonLevelOpensTheNextWithItsAnimation()
+	public void FreshlyWonLevelOpensTheNextWithItsAnimation()
 	{
 		// As the results screen leaves it after winning level 1 in first place.
 		LaunchSaved(("LevelRank_1", 1), ("LevelRank_2", 0), ("FreshLevelUnlocked", 2), ("LastLevelPlayed", 1));
@@ -134,7 +135,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job08_SwipeLevelPicker()
+	public void SwipeLevelPicker()
 	{
 		LaunchSaved(("LevelRank_2", 0));
 		Do("click RallyButton", "scene LevelsManager");
@@ -167,7 +168,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job09_QuickMapPickStartsThatMap()
+	public void QuickMapPickStartsThatMap()
 	{
 		Launch();
 		Do("click KnockOutButton", "scene DummyMaps", "click Map3");
@@ -177,7 +178,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job10_LevelReview_OpponentsStartBack()
+	public void LevelReview_OpponentsStartBack()
 	{
 		Launch();
 		Do("click FlagButton", "click Flag5", "type NameField Ana", "click RallyButton", "click Level1");
@@ -198,7 +199,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job21_ShopCoinPack()
+	public void ShopCoinPack()
 	{
 		Launch();
 		BillingService.PayForTests(true);
@@ -216,7 +217,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job22_RemoveAds_ThenRestoreAfterReinstall()
+	public void RemoveAds_ThenRestoreAfterReinstall()
 	{
 		Launch();
 		BillingService.PayForTests(true);
@@ -238,7 +239,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job23_RewardedVideo_ReloadTimer_BannerOnlyInRaces()
+	public void RewardedVideo_ReloadTimer_BannerOnlyInRaces()
 	{
 		Launch();
 		GoogleMobileAdsHandler.instance.ShowRewardVideoAd();
@@ -257,7 +258,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job24_RemoveAdsButtonPerScreen()
+	public void RemoveAdsButtonPerScreen()
 	{
 		Launch();
 		Assert.Equal((true, false, true), (Active("RemoveAdsButtonLeft"), Active("RemoveAdsButton"), Active("MovingTextBg")));
@@ -273,7 +274,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job25_RateUsMoreAppsShare()
+	public void RateUsMoreAppsShare()
 	{
 		Launch();
 		Do("click RateUsButton", "click MoreAppsButton", "click ShareButton");
@@ -284,7 +285,7 @@ public class MenuJobTests : HostTest
 	}
 
 	[Fact]
-	public void Job27_EnemiesSpawnChaseScoreAndStopWhenThePlayerDies()
+	public void EnemiesSpawnChaseScoreAndStopWhenThePlayerDies()
 	{
 		Launch();
 		Do("scene Enemies");

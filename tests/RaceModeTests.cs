@@ -1,4 +1,4 @@
-// Race jobs 11-14 of PLAN.md (rally, knock-out, police chase, smash & crash), driven from each level's
+// The four race modes (rally, knock-out, police chase, smash & crash), driven from each level's
 // start as a player would, then the rules they rest on. Where a situation is hard to reach by driving
 // (a car beside the player, an almost empty tank), a car or a value is placed; the game decides.
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class RaceJobTests1 : RaceTest
+public class RaceModeTests : RaceTest
 {
 	static string TextOf(string name) => Obj(name).GetComponent<Text>().text;
 
@@ -23,7 +23,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Job11_Rally_CountdownOvertakingLapsMinimapBendsPickupsToTheFinish()
+	public void Rally_CountdownOvertakingLapsMinimapBendsPickupsToTheFinish()
 	{
 		// Level 3 runs three laps, longer than a tank: the fuel cans taken bring the car home.
 		StartRace(1, 3);
@@ -95,7 +95,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Job12_KnockOut_EachCheckpointKnocksOutTheLastCar()
+	public void KnockOut_EachCheckpointKnocksOutTheLastCar()
 	{
 		StartRace(2);
 		var outCars = new List<(Opponent car, int rankBefore)>();
@@ -129,7 +129,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Job13_PoliceChase_BumpTheTargetDownBeforeTheTimeRunsOut()
+	public void PoliceChase_BumpTheTargetDownBeforeTheTimeRunsOut()
 	{
 		StartRace(3);
 		Assert.Equal(1, Game.totalOpponents);
@@ -155,7 +155,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Job14_SmashAndCrash_SmashTheTargetColourFromTheSide()
+	public void SmashAndCrash_SmashTheTargetColourFromTheSide()
 	{
 		StartRace(4);
 		Assert.Equal(1, Game.toBeDestroyed);
@@ -192,7 +192,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_RanksFollowDistance_LapsCountFromTheLapLength()
+	public void RanksFollowDistance_LapsCountFromTheLapLength()
 	{
 		StartRace(1);
 		DriveUntil(() => Game.raceStatus == 1, 600);
@@ -227,7 +227,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_FuelRunsLowOnce_ThenOutEndsTheRunLast()
+	public void FuelRunsLowOnce_ThenOutEndsTheRunLast()
 	{
 		// Level 3's three laps driven down the middle, clear of every fuel can.
 		StartRace(1, 3);
@@ -253,7 +253,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_KnockOut_APlayerLastAtACheckpointIsOut()
+	public void KnockOut_APlayerLastAtACheckpointIsOut()
 	{
 		StartRace(2);
 		DriveUntil(() => Game.raceStatus == 1, 600);
@@ -278,7 +278,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_Chase_BumpsTakeTheTargetDown_TakedownBringsTheNextTarget_TimeUpLoses()
+	public void Chase_BumpsTakeTheTargetDown_TakedownBringsTheNextTarget_TimeUpLoses()
 	{
 		StartRace(3, 11);
 		Assert.Equal(2, Game.totalOpponents);
@@ -323,7 +323,7 @@ public class RaceJobTests1 : RaceTest
 	}
 
 	[Fact]
-	public void Rule_Smash_WrongColourFromTheSideCountsNothing_RunningIntoABackIsBusted()
+	public void Smash_WrongColourFromTheSideCountsNothing_RunningIntoABackIsBusted()
 	{
 		StartRace(4);
 		DriveUntil(() => Car.speed.z > 1.5f, 300);
