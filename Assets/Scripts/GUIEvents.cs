@@ -351,10 +351,10 @@ public class GUIEvents : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A negative num shows the locked text with a buy button, a positive num shows the unlocked
+	/// A negative alertType shows the locked text with a buy button, a positive alertType shows the unlocked
 	/// text, and 3 shows the drift notice. The sign also decides whether the buy button is visible.
 	/// </summary>
-	void PopUpAlert(int num)
+	void PopUpAlert(int alertType)
 	{
 		Vector3 alertPos=levelLockAlert.position;
 		// Any running tween on the alert is stopped first, so a close animation still in progress
@@ -365,32 +365,32 @@ public class GUIEvents : MonoBehaviour
 		
 		string toSetText="";
 		
-		if(num==-1 || num==1)
+		if(alertType==-1 || alertType==1)
 		{
 			// The alert is placed 40 units above the button, offset by the button's height.
 			alertPos=new Vector3(smashNCrashButton.position.x,smashNCrashButton.position.y+smashNCrashButton.sizeDelta.y+40,smashNCrashButton.position.z);
 			inProgress=1;
-			toSetText=num==-1?smashNCrashDisToUnlock:smashNCrashDis_Unlocked;
+			toSetText=alertType==-1?smashNCrashDisToUnlock:smashNCrashDis_Unlocked;
 			
 		}
-		else if(num==-2 || num==2)
+		else if(alertType==-2 || alertType==2)
 		{
-			toSetText=num==-2?policeCrashDisTounlock:policeCrashDis_Unlocked;
+			toSetText=alertType==-2?policeCrashDisTounlock:policeCrashDis_Unlocked;
 			
 			
 			
 			alertPos=new Vector3(policeCrashButton.position.x,policeCrashButton.position.y+policeCrashButton.sizeDelta.y+40,policeCrashButton.position.z);
 			inProgress=2;
 		}
-		else if(num==3)
+		else if(alertType==3)
 		{
 			toSetText=drift_dis;
 			alertPos=new Vector3(driftButton.position.x+50,driftButton.position.y+driftButton.sizeDelta.y+40,driftButton.position.z);
 		}
 		
 
-		levelLockAlert.GetComponentInChildren<Button>().GetComponent<Image>().enabled=num<0?true:false;
-		levelLockAlert.GetComponentInChildren<Button>().transform.GetChild(0).gameObject.SetActive(num<0?true:false);
+		levelLockAlert.GetComponentInChildren<Button>().GetComponent<Image>().enabled=alertType<0?true:false;
+		levelLockAlert.GetComponentInChildren<Button>().transform.GetChild(0).gameObject.SetActive(alertType<0?true:false);
 		levelLockAlert.GetChild(0).GetComponent<Text>().text=toSetText;
 		
 		levelLockAlert.localScale=Vector3.zero;
