@@ -241,12 +241,12 @@ public class LevelSelection : MonoBehaviour
     {
         loading.gameObject.SetActive(true);
     }
-    public void PopUpAlert(RectTransform _btn, int num)
+    public void PopUpAlert(RectTransform _btn, int levelNumber)
     {
         Vector3 pos = alert.position;
         iTween.Stop(alert.gameObject);
         // Names the level before the pressed one, which is still locked.
-        string dispString = "Please Unlock\nLevel " + (num - 1) + " First.";
+        string dispString = "Please Unlock\nLevel " + (levelNumber - 1) + " First.";
 
         // Reparenting to the button keeps the alert above it while it scales in.
         alert.parent = _btn.transform;
