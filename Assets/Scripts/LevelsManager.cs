@@ -286,9 +286,9 @@ public class LevelsManager : MonoBehaviour {
     {
         tempButton = Instantiate(fadeLabelPrefab, pos, fadeLabelPrefab.rotation) as RectTransform;
         tempButton.SetParent(transform.parent);
-        RectTransform stars = tempButton;
+        RectTransform fadeLabel = tempButton;
         // Scales the label from a 768-pixel-high reference, e.g. 1536 high doubles it.
-        stars.localScale *= (Screen.height / 768.0f);
+        fadeLabel.localScale *= (Screen.height / 768.0f);
     }
     public void loading()
     {
