@@ -55,7 +55,7 @@ public class RaceScreenTests : RaceTest
 	public void Pause_ShowsItsMenuAndAnInterstitial_ResumeGoesOn()
 	{
 		int closed = 0;
-		GoogleMobileAdsHandler.OnInterstatialAdClosed += () => closed++;
+		GoogleMobileAdsHandler.OnInterstitialAdClosed += () => closed++;
 		StartRace(1);
 		DriveUntil(() => Car.distance > 100, 600);
 		Assert.Equal(0, Count(Ad));

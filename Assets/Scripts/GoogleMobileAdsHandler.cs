@@ -11,7 +11,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	string sceneName;
 	string adId = "YOUR_ADMOB_APP_ID";
 	string bannerAdId = "YOUR_BANNER_AD_UNIT_ID";
-	string instertialAdId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+	string interstitialAdId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 	string rewardVideoId = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
 
 	private BannerView bannerView;
@@ -31,11 +31,11 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	public int INVOKE_REWARD_AD_TIME =  5;
 	
 	public static event Action OnRewardVideoClosed    = delegate { };
-	public static event Action OnInterstatialAdClosed = delegate { };
+	public static event Action OnInterstitialAdClosed = delegate { };
 	
 	public enum BannerPos { LowerCenter, LowerLeft, LowerRight, UpperCenter, UpperLeft, UpperRight, none };
 	
-	static int isInterstialAdLoaded;
+	static int isInterstitialAdLoaded;
 	
 	void Awake()
 	{
@@ -85,7 +85,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 		// Rewarded video loads even when ads are removed, since the player opts into it.
 		if(JCBridge.isAdsRemovedVal==0)
 		{
-			LaodInstertialAd();
+			LoadInterstitialAd();
 			CreateBannerAd();
 			if (bannerView != null)
 			{
@@ -107,7 +107,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 		rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 		
 		// JCBridge events route show and remove requests from the rest of the game here.
-		JCBridge.OnLaunchAdInterstitial += ShowInstertialAd;
+		JCBridge.OnLaunchAdInterstitial += ShowInterstitialAd;
 		JCBridge.OnRemoveAds += DestroyBannerAd;
 		JCBridge.OnLaunchRewardVideoAd += ShowRewardVideoAd;
 	}
@@ -123,7 +123,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 		}
 	}
 	
-	void SubscribeToInterstitalAd()
+	void SubscribeToInterstitialAd()
 	{
 		interstitial.OnAdLoaded += HandleOnAdLoaded;
 		interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
@@ -144,26 +144,26 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 
 			if(JCBridge.isAdsRemovedVal==0)
 			{
-				LaodInstertialAd ();
+				LoadInterstitialAd ();
 				CreateBannerAd();
 			}
 		}
 	}
 	
-	public void LaodInstertialAd()
+	public void LoadInterstitialAd()
 	{
 		// A fresh InterstitialAd is built for each load, since a shown interstitial is destroyed
 		// on close.
 		if(interstitial == null)
 		{
-			this.interstitial = new InterstitialAd(instertialAdId);
-			SubscribeToInterstitalAd();
+			this.interstitial = new InterstitialAd(interstitialAdId);
+			SubscribeToInterstitialAd();
 			AdRequest request = new AdRequest.Builder().Build();
 			interstitial.LoadAd(request);
 		}
 	}
 	
-	public void ShowInstertialAd()
+	public void ShowInterstitialAd()
 	{
 		if(interstitial != null && interstitial.IsLoaded())
 		{
@@ -172,7 +172,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 		}
 		// With no loaded interstitial the closed event still fires so listeners waiting on it are not
 		// left stalled.
-		GoogleMobileAdsHandler.OnInterstatialAdClosed();
+		GoogleMobileAdsHandler.OnInterstitialAdClosed();
 	}
 	
 	public void HandleOnAdLoaded(object sender, EventArgs args)
@@ -193,7 +193,7 @@ public class GoogleMobileAdsHandler : MonoBehaviour
 	
 	public void HandleOnAdClosed(object sender, EventArgs args)
 	{
-		GoogleMobileAdsHandler.OnInterstatialAdClosed();
+		GoogleMobileAdsHandler.OnInterstitialAdClosed();
 		// Destroyed after closing; the next timer tick sees none and creates a replacement.
 		interstitial.Destroy();
 		interstitial = null;
