@@ -115,7 +115,7 @@ public class ButtonListener : MonoBehaviour
 		mouseStatus = 0 ;
 		
 		// State variables
-		rectTransform = base.transform as RectTransform ;
+		rectTransform = transform as RectTransform ;
 		ActualScale = rectTransform.localScale ;
 		// sizeDelta times lossyScale gives the size in screen pixels, e.g. 200 x 0.5 = 100 px
 		// wide.
@@ -143,7 +143,7 @@ public class ButtonListener : MonoBehaviour
 		// Assumes a centered pivot: a 100 x 40 button at (300, 200) covers x 250..350 and y
 		// 180..220.
 		Rect rect = new Rect (rectTransform.position.x - ActualWidth / 2f, rectTransform.position.y - ActualHeight / 2f, ActualWidth, ActualHeight); // Botón, en posición normal
-		Vector2 mp = new Vector2(0f, 0f);
+		Vector2 pointerPosition = new Vector2(0f, 0f);
 		// Cleared every frame; a press survives only if some input sets it again this frame.
 		isRecting = 0;
 
@@ -156,7 +156,7 @@ public class ButtonListener : MonoBehaviour
 			if (Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {
 					Touch touch = Input.GetTouch (i);			
-					mp = touch.position;
+					pointerPosition = touch.position;
 					Vector2 fingerPosition = touch.position;
 
 					#region TOUCH BEGAN (0)
@@ -300,7 +300,7 @@ public class ButtonListener : MonoBehaviour
 			if (Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {
 					Touch touch = Input.GetTouch (i);			
-					mp = touch.position;
+					pointerPosition = touch.position;
 					Vector2 fingerPosition = touch.position;
 					
 					#region TOUCH BEGAN (0)
@@ -433,7 +433,7 @@ public class ButtonListener : MonoBehaviour
 			if (Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {
 					Touch touch = Input.GetTouch (i);			
-					mp = touch.position;
+					pointerPosition = touch.position;
 					Vector2 fingerPosition = touch.position;
 					
 					#region TOUCH BEGAN (0)
@@ -571,7 +571,7 @@ public class ButtonListener : MonoBehaviour
 		// button.
 		default:
 
-			mp = Input.mousePosition;
+			pointerPosition = Input.mousePosition;
 			// The mouse has no stationary phase, so an active press is kept until the cursor
 			// leaves or the button is released.
 			if( isSelected == 1 )
@@ -582,7 +582,7 @@ public class ButtonListener : MonoBehaviour
 			if (Input.GetButtonDown ("Fire1")) {
 				
 				mouseStatus = 1 ;
-				if (rect.Contains (new Vector2 (mp.x, mp.y))) {
+				if (rect.Contains (new Vector2 (pointerPosition.x, pointerPosition.y))) {
 					isRecting = 1 ;
 					isSomeoneSelected = 1 ;
 					OnButtonDown() ;
@@ -607,7 +607,7 @@ public class ButtonListener : MonoBehaviour
 						rawImageComponent.texture = buttonUp;
 					}
 				} 
-				if (rect.Contains (new Vector2 (mp.x, mp.y)) && isSelected == 1) {
+				if (rect.Contains (new Vector2 (pointerPosition.x, pointerPosition.y)) && isSelected == 1) {
 					isSelected = 0 ;
 					isRecting = 0 ;
 					if( scaleOnHold )
@@ -640,7 +640,7 @@ public class ButtonListener : MonoBehaviour
 			}
 			
 			if (mouseStatus == 1 && isSomeoneSelected == 1 ) {
-				if (rect.Contains (new Vector2 (mp.x, mp.y)) && (isRecting == 0)) {	// Botón presionado por el usuario, el cursor está dentro del rectángulo
+				if (rect.Contains (new Vector2 (pointerPosition.x, pointerPosition.y)) && (isRecting == 0)) {	// Botón presionado por el usuario, el cursor está dentro del rectángulo
 						
 					isRecting = 1 ;					
 					OnButtonEnter() ;
@@ -654,7 +654,7 @@ public class ButtonListener : MonoBehaviour
 
 				// Dragging out of the rectangle drops the press; the exit handling below then
 				// restores scale, color and texture.
-				if (!rect.Contains (new Vector2 (mp.x, mp.y)) && (isRecting == 1)) {
+				if (!rect.Contains (new Vector2 (pointerPosition.x, pointerPosition.y)) && (isRecting == 1)) {
 						
 					isRecting = 0 ;
 					
