@@ -76,21 +76,21 @@ public class AkTextUpdater : MonoBehaviour
 			break;
 		case 4:
 			{
-				string lastlap = "th";
+				string rankSuffix = "th";
 				// Ranks 1 to 3 and 21 to 23 and 31 to 33 get st, nd or rd; 11 to 13 and every
 				// other rank keep th.
 				if(GamePlay.player.rank == 1 || GamePlay.player.rank == 21 || GamePlay.player.rank == 31)
-					lastlap = "st";
+					rankSuffix = "st";
 				
 				if(GamePlay.player.rank == 2 || GamePlay.player.rank == 22 || GamePlay.player.rank == 32)
-					lastlap = "nd";
+					rankSuffix = "nd";
 				
 				if(GamePlay.player.rank == 3 || GamePlay.player.rank == 23 || GamePlay.player.rank == 33)
-					lastlap = "rd";
+					rankSuffix = "rd";
 				
-				if(textComponent.text != lastlap)
+				if(textComponent.text != rankSuffix)
 				{
-					textComponent.text = lastlap;
+					textComponent.text = rankSuffix;
 				}
 			}
 			break;
