@@ -96,13 +96,13 @@ public class RaceCompletedStats : MonoBehaviour {
 			totalCoins += PlayerPrefs.GetInt("BestCoins_" + i);
 		}
 		totalCoinsLabel.text = "" + PlayerPrefs.GetInt("TotalCoins");
-		if(GamePlay.player.reached == 2) headingLabel.text = "FUEL LOW";
-		if(GamePlay.player.reached == 3) headingLabel.text = "Knocked-Out";
+		if(GamePlay.player.reached == (int)Player.PlayerState.ENDED) headingLabel.text = "FUEL LOW";
+		if(GamePlay.player.reached == (int)Player.PlayerState.KNOCKED_OUT) headingLabel.text = "Knocked-Out";
 		// For reached 4 and -4, 1st place is worth 50 instead of 30. 2nd and 3rd keep 20 and 10.
-		if(GamePlay.player.reached == 4) {positionScores[0] = 50; headingLabel.text = "Results";}
-		if(GamePlay.player.reached == -4) {positionScores[0] = 50; headingLabel.text = "Time up";}
+		if(GamePlay.player.reached == (int)Player.PlayerState.WON) {positionScores[0] = 50; headingLabel.text = "Results";}
+		if(GamePlay.player.reached == (int)Player.PlayerState.TIME_UP) {positionScores[0] = 50; headingLabel.text = "Time up";}
 		// The 1st-place value scales with toBeDestroyed at 5 points each. For example, 8 gives 40.
-		if(GamePlay.player.reached == -5) {positionScores[0] = 5 * GamePlay.agent.toBeDestroyed; headingLabel.text = "Busted";}
+		if(GamePlay.player.reached == (int)Player.PlayerState.BUSTED) {positionScores[0] = 5 * GamePlay.agent.toBeDestroyed; headingLabel.text = "Busted";}
 		for(int i=0; i<buttons.Length; i++) buttons[i].gameObject.SetActive(false);
 		for(int i=0; i<statsBoxes.Length; i++) statsBoxes[i].gameObject.SetActive(false);
 		bestStarIcon.gameObject.SetActive(false);
@@ -189,7 +189,7 @@ public class RaceCompletedStats : MonoBehaviour {
 		// types 3 and 4 it is 0.5, which makes the fade take 2 s.
 		float fSpeed = 2f;
 		if(GamePlay.agent.gameType == 3 || GamePlay.agent.gameType == 4) {
-			if(GamePlay.player.reached == 4) fSpeed = 0.5f;
+			if(GamePlay.player.reached == (int)Player.PlayerState.WON) fSpeed = 0.5f;
 		}
 		background.color = new Color(background.color.r, background.color.g, background.color.b, background.color.a + (Time.deltaTime * fSpeed));
 		// The second background fades out at the same rate as the first fades in, so the two
