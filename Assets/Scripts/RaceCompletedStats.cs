@@ -456,14 +456,14 @@ public class RaceCompletedStats : MonoBehaviour {
 			}
 			// The coin bar fills as the share of the track's coins that were collected. For
 			// example, 12 of 40 gives 0.3.
-			coinsBar.fillAmount = (float)i / (float)GamePlay.agent.totalCoins;
+			coinsBar.fillAmount = (float)i / GamePlay.agent.totalCoins;
 			Transform coinIns = (Transform)Instantiate(coinPrefab, coinIcons[2].position, Quaternion.identity);
 			coinIns.SetParent(badge.parent);
 			iTween.MoveTo(coinIns.gameObject, iTween.Hash("position", new Vector3(coinIcons[0].position.x, coinIcons[0].position.y, coinIcons[0].position.z), "time", 0.1f, "easetype", iTween.EaseType.easeInSine));
 			if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.tickSound);
 			yield return new WaitForSeconds(0.05f);
 		}
-		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / (float)GamePlay.agent.totalCoins;
+		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / GamePlay.agent.totalCoins;
 		score_2.text = "" + GamePlay.agent.coinsCollected;
 		mainScore.text = "" + finalScore;
 
@@ -599,14 +599,14 @@ public class RaceCompletedStats : MonoBehaviour {
 			} else {
 				mainScore.text = "" + i;
 			}
-			coinsBar.fillAmount = (float)i / (float)GamePlay.agent.totalCoins;
+			coinsBar.fillAmount = (float)i / GamePlay.agent.totalCoins;
 			Transform coinIns = (Transform)Instantiate(coinPrefab, coinIcons[2].position, Quaternion.identity);
 			coinIns.SetParent(badge.parent);
 			iTween.MoveTo(coinIns.gameObject, iTween.Hash("position", new Vector3(coinIcons[0].position.x, coinIcons[0].position.y, coinIcons[0].position.z), "time", 0.1f, "easetype", iTween.EaseType.easeInSine));
 			if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.tickSound);
 			yield return new WaitForSeconds(0.05f);
 		}
-		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / (float)GamePlay.agent.totalCoins;
+		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / GamePlay.agent.totalCoins;
 		score_2.text = "" + GamePlay.agent.coinsCollected;
 		mainScore.text = "" + finalScore;
 
@@ -716,14 +716,14 @@ public class RaceCompletedStats : MonoBehaviour {
 		for(int i=1; i<=GamePlay.agent.coinsCollected; i++) {
 			score_2.text = "" + i;
 			mainScore.text = "" + (GamePlay.agent.opponentsTakenDown * 10 + i);
-			coinsBar.fillAmount = (float)i / (float)GamePlay.agent.totalCoins;
+			coinsBar.fillAmount = (float)i / GamePlay.agent.totalCoins;
 			Transform coinIns = (Transform)Instantiate(coinPrefab, coinIcons[2].position, Quaternion.identity);
 			coinIns.SetParent(badge.parent);
 			iTween.MoveTo(coinIns.gameObject, iTween.Hash("position", new Vector3(coinIcons[0].position.x, coinIcons[0].position.y, coinIcons[0].position.z), "time", 0.1f, "easetype", iTween.EaseType.easeInSine));
 			if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.tickSound);
 			yield return new WaitForSeconds(0.05f);
 		}
-		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / (float)GamePlay.agent.totalCoins;
+		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / GamePlay.agent.totalCoins;
 		score_2.text = "" + GamePlay.agent.coinsCollected;
 		mainScore.text = "" + finalScore;
 
@@ -836,14 +836,14 @@ public class RaceCompletedStats : MonoBehaviour {
 		for(int i=1; i<=GamePlay.agent.coinsCollected; i++) {
 			score_2.text = "" + i;
 			mainScore.text = "" + (GamePlay.agent.totalDestroyed * 5 + i);
-			coinsBar.fillAmount = (float)i / (float)GamePlay.agent.totalCoins;
+			coinsBar.fillAmount = (float)i / GamePlay.agent.totalCoins;
 			Transform coinIns = (Transform)Instantiate(coinPrefab, coinIcons[2].position, Quaternion.identity);
 			coinIns.SetParent(badge.parent);
 			iTween.MoveTo(coinIns.gameObject, iTween.Hash("position", new Vector3(coinIcons[0].position.x, coinIcons[0].position.y, coinIcons[0].position.z), "time", 0.1f, "easetype", iTween.EaseType.easeInSine));
 			if(SoundBase.Instance != null) SoundBase.Instance.GetComponent<AudioSource>().PlayOneShot(SoundBase.Instance.tickSound);
 			yield return new WaitForSeconds(0.05f);
 		}
-		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / (float)GamePlay.agent.totalCoins;
+		coinsBar.fillAmount = (float)GamePlay.agent.coinsCollected / GamePlay.agent.totalCoins;
 		score_2.text = "" + GamePlay.agent.coinsCollected;
 		mainScore.text = "" + finalScore;
 
