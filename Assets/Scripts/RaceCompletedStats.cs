@@ -208,13 +208,13 @@ public class RaceCompletedStats : MonoBehaviour {
 				// restores it even when launchButton never ran.
 				nextButtonPosition = buttons[0].position;
 				if(GamePlay.agent.gameType == 1) {
-					StartCoroutine(launchStats_111());
+					StartCoroutine(launchRallyStats());
 				} else if(GamePlay.agent.gameType == 2) {
-					StartCoroutine(launchStats_222());
+					StartCoroutine(launchKnockOutStats());
 				} else if(GamePlay.agent.gameType == 3) {
-					StartCoroutine(launchStats_333());
+					StartCoroutine(launchPoliceChaseStats());
 				} else if(GamePlay.agent.gameType == 4) {
-					StartCoroutine(launchStats_444());
+					StartCoroutine(launchSmashAndCrashStats());
 				}
 			}
 		}
@@ -369,10 +369,10 @@ public class RaceCompletedStats : MonoBehaviour {
 	/// the flag then stays at 2.
 	/// </summary>
 	public void launchStats() {
-		if(GamePlay.agent.gameType == 1) StartCoroutine(launchStats_111());
-		else if(GamePlay.agent.gameType == 2) StartCoroutine(launchStats_222());
-		else if(GamePlay.agent.gameType == 3) StartCoroutine(launchStats_333());
-		else if(GamePlay.agent.gameType == 4) StartCoroutine(launchStats_444());
+		if(GamePlay.agent.gameType == 1) StartCoroutine(launchRallyStats());
+		else if(GamePlay.agent.gameType == 2) StartCoroutine(launchKnockOutStats());
+		else if(GamePlay.agent.gameType == 3) StartCoroutine(launchPoliceChaseStats());
+		else if(GamePlay.agent.gameType == 4) StartCoroutine(launchSmashAndCrashStats());
 	}
 
 	/// <summary>
@@ -380,7 +380,7 @@ public class RaceCompletedStats : MonoBehaviour {
 	/// shown maximum is the 1st-place value plus 75% of the coins on the track plus 5. For example,
 	/// 30 + (int)(40*0.75) + 5 = 65.
 	/// </summary>
-	public IEnumerator launchStats_111() {
+	public IEnumerator launchRallyStats() {
 		if(AdsRemover.agent != null) {AdsRemover.agent.showRemoveAdsButtonLeft(); AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.186f);}
 		// The maximum is built up with += on a field, so each call adds to whatever value the
 		// field already holds.
@@ -535,7 +535,7 @@ public class RaceCompletedStats : MonoBehaviour {
 	/// Tally for game type 2. The scoring is the same as type 1, but the best score goes to
 	/// CheckpointFinalScore and the message describes knockouts.
 	/// </summary>
-	public IEnumerator launchStats_222() {
+	public IEnumerator launchKnockOutStats() {
 		if(AdsRemover.agent != null) {AdsRemover.agent.showRemoveAdsButtonLeft(); AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.186f);}
 		maximumScore += positionScores[0];
 		maximumScore += (int)(GamePlay.agent.totalCoins * 0.75f);
@@ -663,7 +663,7 @@ public class RaceCompletedStats : MonoBehaviour {
 	/// of gameTime. The maximum is the 1st-place value plus all track coins plus 20. For example,
 	/// 30 + 40 + 20 = 90.
 	/// </summary>
-	public IEnumerator launchStats_333() {
+	public IEnumerator launchPoliceChaseStats() {
 		if(AdsRemover.agent != null) {AdsRemover.agent.showRemoveAdsButtonLeft(); AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.186f);}
 		maximumScore += positionScores[0];
 		maximumScore += (int)(GamePlay.agent.totalCoins * 1f);
@@ -784,7 +784,7 @@ public class RaceCompletedStats : MonoBehaviour {
 	/// Tally for game type 4. It matches type 3, but scores 5 points per smashed car from
 	/// totalDestroyed and stores the best as ScFinalScore.
 	/// </summary>
-	public IEnumerator launchStats_444() {
+	public IEnumerator launchSmashAndCrashStats() {
 		if(AdsRemover.agent != null) {AdsRemover.agent.showRemoveAdsButtonLeft(); AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.186f);}
 		maximumScore += positionScores[0];
 		maximumScore += (int)(GamePlay.agent.totalCoins * 1f);
