@@ -214,8 +214,7 @@ public class GamePlay : MonoBehaviour {
         // The track length is rounded to the nearest whole number of road cycles, so each lap ends
         // on a cycle boundary. For example, with a cycle of 1000, 5400 becomes 5000 and 5600
         // becomes 6000. A track shorter than half a cycle gives a lap length of 0.
-        int temp = roadLength * (MapManager.agent.trackLength / roadLength + (mod > roadLength / 2 ? 1 : 0));
-        lapLength = temp;
+        lapLength = roadLength * (MapManager.agent.trackLength / roadLength + (mod > roadLength / 2 ? 1 : 0));
         nextLapEnd = lapLength;
         road_111.position = new Vector3(0, 0, 0);
         road_222 = (Transform)Instantiate(ThemeHolder.agent.roadPrefabs[roadBlockNumber++], new Vector3(0, 0, 0), Quaternion.identity);
@@ -226,31 +225,31 @@ public class GamePlay : MonoBehaviour {
         road_333 = (Transform)Instantiate(ThemeHolder.agent.roadPrefabs[ThemeHolder.agent.roadPrefabs.Length - 1], new Vector3(0, 0, 0), Quaternion.identity);
         road_333.position = new Vector3(road_111.position.x, road_111.position.y, -0.3f + road_222.position.z + road_111.GetComponent<Collider>().bounds.size.z);
         road3_Collider = road_333.GetComponent<Collider>();
-        int i3;
+        int oppNumber;
         j = 1;
         float zPos = 25f;
         // Opponents are placed four to a row, at x = -15.5, -5.5, 4.5 and 14.5. Each row is 30
         // units further on, plus 0.1 per car, so no two cars share the same z.
-        for (i3 = 1; i3 <= totalOpponents + extraOpponents; i3++) {
+        for (oppNumber = 1; oppNumber <= totalOpponents + extraOpponents; oppNumber++) {
             // The first totalOpponents cars use prefabs 0 to 7, and any extra cars use prefabs
             // from 8 onward. This assumes opponentPrefabs has at least 8 entries.
             int number = Random.Range(0, 8);
-            if (i3 > totalOpponents) {
+            if (oppNumber > totalOpponents) {
                 number = Random.Range(8, opponentPrefabs.Length);
             }
             Transform t = (Transform)Instantiate(opponentPrefabs[number], new Vector3(-25.5f + j * 10, 0, zPos), Quaternion.identity);
             t.parent = opponentsParent.transform;
             j++;
-            if (i3 % 4 == 0) {
+            if (oppNumber % 4 == 0) {
                 zPos += 30f;
                 j = 1;
             }
             zPos += 0.1f;
             Opponent oppScript = t.GetComponent<Opponent>();
             if (gameType == 1) {
-                // In lap races, opponent i3 takes the selected index at 15 - i3. The index must
+                // In lap races, opponent oppNumber takes the selected index at 15 - oppNumber. The index must
                 // therefore stay within 0 to 15, which allows at most 15 opponents.
-                oppScript.assignedIndex = Monitor.getSelectedPlayersIndexes()[15 - i3];
+                oppScript.assignedIndex = Monitor.getSelectedPlayersIndexes()[15 - oppNumber];
                 oppScript.name = Monitor.playerNames[oppScript.assignedIndex];
             }
             t.GetComponent<OppTextureManager>().setTexture(oppScript.assignedIndex % 16);
@@ -260,13 +259,13 @@ public class GamePlay : MonoBehaviour {
             // the level speed, up to half gets 0.65 to 0.75, up to three quarters gets 0.75 to
             // 0.85, and the rest get 0.85 to 0.95. Integer division means that with 3 opponents
             // the first two bands are empty.
-            if (i3 < (totalOpponents / 4)) {
+            if (oppNumber < (totalOpponents / 4)) {
                 oppScript.maxSpeed = levelOppSpeed * (Random.Range(0.55f, 0.65f));
             } else
-               if (i3 < (totalOpponents / 2)) {
+               if (oppNumber < (totalOpponents / 2)) {
                 oppScript.maxSpeed = levelOppSpeed * (Random.Range(0.65f, 0.75f));
             } else
-               if (i3 < (totalOpponents * 0.75f)) {
+               if (oppNumber < (totalOpponents * 0.75f)) {
                 oppScript.maxSpeed = levelOppSpeed * (Random.Range(0.75f, 0.85f));
             } else
                 oppScript.maxSpeed = levelOppSpeed * (Random.Range(0.85f, 0.95f));
@@ -285,7 +284,7 @@ public class GamePlay : MonoBehaviour {
                 oppScript.maxSpeed = player.maxSpeed * Random.Range(0.5f, 0.7f);
                 oppScript.acceleration = oppScript.maxSpeed * 0.0015f;
             }
-            if (i3 > totalOpponents) {
+            if (oppNumber > totalOpponents) {
                 oppScript.type = 1;
             }
 
@@ -480,8 +479,8 @@ public class GamePlay : MonoBehaviour {
         MapManager.agent.loadNextBend();
 
         if (SoundBase.Instance != null) {
-            int i = PlayerPrefs.GetInt("SelectedLevel") % SoundBase.Instance.gameplayMusics.Length;
-            SoundBase.Instance.GetComponent<AudioSource>().clip = SoundBase.Instance.gameplayMusics[i];
+            int musicIndex = PlayerPrefs.GetInt("SelectedLevel") % SoundBase.Instance.gameplayMusics.Length;
+            SoundBase.Instance.GetComponent<AudioSource>().clip = SoundBase.Instance.gameplayMusics[musicIndex];
             SoundBase.Instance.GetComponent<AudioSource>().loop = true;
             SoundBase.Instance.GetComponent<AudioSource>().Play();
         }
@@ -527,16 +526,16 @@ public class GamePlay : MonoBehaviour {
         }
         controller._V_CW_Bend_X = 0.01f;
         controller._V_CW_Bend_Y = bend;
-        float x1 = bendStartDistance - player.distance;
-        float x2 = bendEndDistance - player.distance;
-        Transform t = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, (100 + x1 + x2) / 2), Quaternion.identity);
+        float startOffset = bendStartDistance - player.distance;
+        float endOffset = bendEndDistance - player.distance;
+        Transform t = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, (100 + startOffset + endOffset) / 2), Quaternion.identity);
         t.parent = signBoardsParent.transform;
         // One board per 25 units of bend length. Pairs are mirrored around the centre board, and
         // boards on the right side are turned 180 degrees so they face the road.
-        int num = ((int)(x2 - x1)) / 25;
-        for (int i = 1; i <= num / 2; i++) {
-            Transform t1 = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, ((100 + x1 + x2) / 2 + i * ((100 + x2 - x1) / num))), Quaternion.identity);
-            Transform t2 = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, ((100 + x1 + x2) / 2 - i * ((100 + x2 - x1) / num))), Quaternion.identity);
+        int boardCount = ((int)(endOffset - startOffset)) / 25;
+        for (int i = 1; i <= boardCount / 2; i++) {
+            Transform t1 = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, ((100 + startOffset + endOffset) / 2 + i * ((100 + endOffset - startOffset) / boardCount))), Quaternion.identity);
+            Transform t2 = (Transform)Instantiate(signBoardPrefab, new Vector3(x, 0, ((100 + startOffset + endOffset) / 2 - i * ((100 + endOffset - startOffset) / boardCount))), Quaternion.identity);
             t1.parent = signBoardsParent.transform;
             t2.parent = signBoardsParent.transform;
             if (x > 0) {
@@ -764,9 +763,9 @@ public class GamePlay : MonoBehaviour {
         Vector3 worldPositionBackUp = this.transform.position;
         // This must read the opponent before the takedown counter is incremented, so it refers to
         // the current target.
-        Opponent o = opponentsParent.transform.GetChild(opponentsTakenDown).GetComponent<Opponent>();
-        o.speedBackUp = o.speed.z;
-        o.speed.z = 0.3f;
+        Opponent damagedOpp = opponentsParent.transform.GetChild(opponentsTakenDown).GetComponent<Opponent>();
+        damagedOpp.speedBackUp = damagedOpp.speed.z;
+        damagedOpp.speed.z = 0.3f;
         speedFlag = 3;
         player.speedBackUp = player.speed.z;
         opponentsTakenDown++;
