@@ -97,7 +97,7 @@ public class MapManager : MonoBehaviour {
 			}
 		}
 
-		RectTransform mapPanel = base.transform.GetComponent<RectTransform>();
+		RectTransform mapPanel = transform.GetComponent<RectTransform>();
 
 
 
@@ -175,7 +175,7 @@ public class MapManager : MonoBehaviour {
 		
 		GamePlay.agent.bendAngle = tmpBendAngle;
 		
-		float dist = 0, dist2 = 0;
+		float startDist = 0, endDist = 0;
 		for(int i=0; i<waypointsParent.childCount; i++)
 		{
 			int nextIndex = i+1;
@@ -187,29 +187,29 @@ public class MapManager : MonoBehaviour {
 			RectTransform currentPathPoint 	= waypointsParent.GetChild(i) as RectTransform;
 			RectTransform nextPathPoint 	= waypointsParent.GetChild(nextIndex) as RectTransform;
 			
-			// dist sums segments up to the bend start and dist2 up to the bend end; a wrapped end
+			// startDist sums segments up to the bend start and endDist up to the bend end; a wrapped end
 			// is a lap further on, added below.
 			if(i<=bendStartIndex-1)
 			{
-				dist += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
+				startDist += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
 			}
 			
 			if(i<=bendEndIndex-1)
 			{
-				dist2 += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
+				endDist += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
 			}
 		}
 		if(bendEndIndex<bendStartIndex)
 		{
-			dist2 += totalDistance;
+			endDist += totalDistance;
 		}
 		
-		// Map fraction scaled to world distance, e.g. dist 250 of total 1000 with lapLength 4000
+		// Map fraction scaled to world distance, e.g. startDist 250 of total 1000 with lapLength 4000
 		// on dummyLap 2 gives 1000 + 4000 = 5000.
-		GamePlay.agent.bendStartDistance = (dist / totalDistance) * GamePlay.agent.lapLength 
+		GamePlay.agent.bendStartDistance = (startDist / totalDistance) * GamePlay.agent.lapLength 
 										+ (GamePlay.agent.lapLength * (dummyLap-1));
 
-		GamePlay.agent.bendEndDistance = (dist2 / totalDistance) * GamePlay.agent.lapLength
+		GamePlay.agent.bendEndDistance = (endDist / totalDistance) * GamePlay.agent.lapLength
 										+ (GamePlay.agent.lapLength * (dummyLap-1));
 
 		GamePlay.agent.setBend();
@@ -241,10 +241,10 @@ public class MapManager : MonoBehaviour {
 
 	void setVehiclesOnMap()
 	{
-		float dist = 0, dist2 = 0;
+		float segmentStart = 0, segmentEnd = 0;
 		for(int i=0; i<waypointsParent.childCount; i++)
 		{
-			// The first segment uses index 0 for both ends, so dist stays one segment behind dist2
+			// The first segment uses index 0 for both ends, so segmentStart stays one segment behind segmentEnd
 			// and each pass covers the segment from i to i+1.
 			int nextIndex = i+1, prevIndex = i-1;
 			if(nextIndex==waypointsParent.childCount)
@@ -261,8 +261,8 @@ public class MapManager : MonoBehaviour {
 			RectTransform currentPathPoint 	= waypointsParent.GetChild(i) as RectTransform;
 			RectTransform nextPathPoint 	= waypointsParent.GetChild(nextIndex) as RectTransform;
 			
-			dist += Vector2.Distance(previousPathPoint.anchoredPosition, currentPathPoint.anchoredPosition);
-			dist2 += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
+			segmentStart += Vector2.Distance(previousPathPoint.anchoredPosition, currentPathPoint.anchoredPosition);
+			segmentEnd += Vector2.Distance(currentPathPoint.anchoredPosition, nextPathPoint.anchoredPosition);
 			
 
 			for(int j = 0 ; j<GamePlay.agent.opponentsParent.transform.childCount; j++)
@@ -286,16 +286,16 @@ public class MapManager : MonoBehaviour {
 
 				// A dot only moves while its distance falls strictly inside a segment; exactly on
 				// a waypoint it keeps its last position.
-				if(coveredDistance>dist && coveredDistance<dist2)
+				if(coveredDistance>segmentStart && coveredDistance<segmentEnd)
 				{
-					float dist_1 = dist/totalDistance;
-					float dist_2 = dist2/totalDistance;
+					float startFraction = segmentStart/totalDistance;
+					float endFraction = segmentEnd/totalDistance;
 					float coveredDist = coveredDistance/totalDistance;
 					
-					float totalValue = dist_2 - dist_1;
+					float totalValue = endFraction - startFraction;
 					
-					float rangeFromPrevToTarget = coveredDist - dist_1;
-					float diff = dist_2 - coveredDist;
+					float rangeFromPrevToTarget = coveredDist - startFraction;
+					float diff = endFraction - coveredDist;
 					
 					// ratioPrev + ratioNext is always 1, so this is a straight lerp: 30% into a
 					// segment gives 0.3×next + 0.7×current.
@@ -346,16 +346,16 @@ public class MapManager : MonoBehaviour {
 				currentPathPercent = 100+currentPathPercent;
 			}
 			coveredDistance = totalDistance*currentPathPercent/100f;
-			if(coveredDistance>dist && coveredDistance<dist2)
+			if(coveredDistance>segmentStart && coveredDistance<segmentEnd)
 			{
-				float dist_1 = dist/totalDistance;
-				float dist_2 = dist2/totalDistance;
+				float startFraction = segmentStart/totalDistance;
+				float endFraction = segmentEnd/totalDistance;
 				float coveredDist = coveredDistance/totalDistance;
 				
-				float totalValue = dist_2 - dist_1;
+				float totalValue = endFraction - startFraction;
 				
-				float rangeFromPrevToTarget = coveredDist - dist_1;
-				float diff = dist_2 - coveredDist;
+				float rangeFromPrevToTarget = coveredDist - startFraction;
+				float diff = endFraction - coveredDist;
 				
 				float ratioPrev = rangeFromPrevToTarget/totalValue;
 				float ratioNext = diff/totalValue;
