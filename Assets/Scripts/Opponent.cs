@@ -17,7 +17,7 @@ public class Opponent : Vehicle
 	public Transform shadow;
 	public Transform positionLabelBg;
 	public TextMesh positionLabel;
-	private Vector3 plBGOriginalScale;
+	private Vector3 labelOriginalScale;
 	public Transform dashEffectPrefab;
 	public float targetX;
 	public float distanceFromPlayer;
@@ -69,11 +69,11 @@ public class Opponent : Vehicle
 			healthBar.parent.gameObject.SetActive(value: false);
 			pointer.gameObject.SetActive(value: false);
 		}
-		if (base.transform.GetComponent<RollOn>() != null)
+		if (transform.GetComponent<RollOn>() != null)
 		{
-			rollOn = base.transform.GetComponent<RollOn>();
+			rollOn = transform.GetComponent<RollOn>();
 		}
-		plBGOriginalScale = positionLabel.transform.localScale;
+		labelOriginalScale = positionLabel.transform.localScale;
 		if (PlayerPrefs.GetInt("GameType") != 1)
 		{
 			positionLabel.gameObject.SetActive(false);
@@ -101,92 +101,92 @@ public class Opponent : Vehicle
 			return;
 		}
 		// Suffix covers ranks up to 33: 1st, 22nd, 23rd; 11 to 13 fall through to "th".
-		string text = "th";
+		string suffix = "th";
 		if (rank == 1 || rank == 21 || rank == 31)
 		{
-			text = "st";
+			suffix = "st";
 		}
 		if (rank == 2 || rank == 22 || rank == 32)
 		{
-			text = "nd";
+			suffix = "nd";
 		}
 		if (rank == 3 || rank == 23 || rank == 33)
 		{
-			text = "rd";
+			suffix = "rd";
 		}
-		positionLabel.text = rank + text + ". " + name;
+		positionLabel.text = rank + suffix + ". " + name;
 		// Background width grows with label length in steps, e.g. "2nd. Max" (8 chars) gives 0.5,
 		// a 15-char label gives 0.8.
-		float y = 1f;
+		float bgWidth = 1f;
 		if (positionLabel.text.Length <= 7)
 		{
-			y = 0.5f;
+			bgWidth = 0.5f;
 		}
 		else if (positionLabel.text.Length <= 10)
 		{
-			y = 0.5f;
+			bgWidth = 0.5f;
 		}
 		else if (positionLabel.text.Length <= 12)
 		{
-			y = 0.6f;
+			bgWidth = 0.6f;
 		}
 		else if (positionLabel.text.Length <= 14)
 		{
-			y = 0.65f;
+			bgWidth = 0.65f;
 		}
 		else if (positionLabel.text.Length <= 16)
 		{
-			y = 0.8f;
+			bgWidth = 0.8f;
 		}
 		else if (positionLabel.text.Length <= 18)
 		{
-			y = 0.85f;
+			bgWidth = 0.85f;
 		}
 		else if (positionLabel.text.Length <= 20)
 		{
-			y = 1f;
+			bgWidth = 1f;
 		}
 		else
 		{
-			y = 1.1f;
+			bgWidth = 1.1f;
 		}
-		positionLabelBg.localScale = new Vector3(y, positionLabelBg.localScale.y, positionLabelBg.localScale.z);
+		positionLabelBg.localScale = new Vector3(bgWidth, positionLabelBg.localScale.y, positionLabelBg.localScale.z);
 		// Label scale is a tenth of the distance to the player, clamped to 1..10: 40 units gives
 		// 4.
-		float num = Vector3.Distance(base.transform.position, GamePlay.player.transform.position) * 0.1f;
-		if (num < 1f)
+		float labelScale = Vector3.Distance(transform.position, GamePlay.player.transform.position) * 0.1f;
+		if (labelScale < 1f)
 		{
-			num = 1f;
+			labelScale = 1f;
 		}
-		if (num > 10f)
+		if (labelScale > 10f)
 		{
-			num = 10f;
+			labelScale = 10f;
 		}
 		// Label height follows scale but never drops below 7.5, e.g. scale 4 gives 2.6, raised to
 		// 7.5.
-		float num2 = num * 0.65f;
-		if (num2 < 7.5f)
+		float labelHeight = labelScale * 0.65f;
+		if (labelHeight < 7.5f)
 		{
-			num2 = 7.5f;
+			labelHeight = 7.5f;
 		}
 		// Label only shows for the one to three rivals directly ahead of the player, and only
 		// while within 50 units ahead; otherwise it shrinks to zero.
-		if (rank > GamePlay.player.rank - 1 || rank < GamePlay.player.rank - 3 || !(base.transform.position.z < 50f))
+		if (rank > GamePlay.player.rank - 1 || rank < GamePlay.player.rank - 3 || !(transform.position.z < 50f))
 		{
-			num = 0f;
+			labelScale = 0f;
 		}
-		positionLabel.transform.localScale = Vector3.Lerp(positionLabel.transform.localScale, plBGOriginalScale * num, Time.deltaTime * 5f);
-		positionLabel.transform.position = new Vector3(positionLabel.transform.position.x, num2, positionLabel.transform.position.z);
+		positionLabel.transform.localScale = Vector3.Lerp(positionLabel.transform.localScale, labelOriginalScale * labelScale, Time.deltaTime * 5f);
+		positionLabel.transform.position = new Vector3(positionLabel.transform.position.x, labelHeight, positionLabel.transform.position.z);
 		// Only when grounded: a rival past the lane edge is nudged 0.05 back inward each frame.
-		if (base.transform.position.y == 0f)
+		if (transform.position.y == 0f)
 		{
-			if (base.transform.position.x > GamePlay.agent.maxX)
+			if (transform.position.x > GamePlay.agent.maxX)
 			{
-				base.transform.position = new Vector3(base.transform.position.x - 0.05f, base.transform.position.y, base.transform.position.z + speed.z - GamePlay.player.speed.z);
+				transform.position = new Vector3(transform.position.x - 0.05f, transform.position.y, transform.position.z + speed.z - GamePlay.player.speed.z);
 			}
-			if (base.transform.position.x < GamePlay.agent.minX)
+			if (transform.position.x < GamePlay.agent.minX)
 			{
-				base.transform.position = new Vector3(base.transform.position.x + 0.05f, base.transform.position.y, base.transform.position.z + speed.z - GamePlay.player.speed.z);
+				transform.position = new Vector3(transform.position.x + 0.05f, transform.position.y, transform.position.z + speed.z - GamePlay.player.speed.z);
 			}
 		}
 		// Near the lap seam currDistance wraps to 0, so z is measured from the lap arch. Example:
@@ -194,20 +194,20 @@ public class Opponent : Vehicle
 		// places it 50 past.
 		if (GamePlay.agent.lapArch.position.z < 300f && GamePlay.agent.lapArch.position.z > 0f && whetherOnBorder())
 		{
-			float num3 = GamePlay.agent.lapLength - currDistance;
-			if (num3 < 300f)
+			float lapRemaining = GamePlay.agent.lapLength - currDistance;
+			if (lapRemaining < 300f)
 			{
-				base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, GamePlay.agent.lapArch.position.z - (GamePlay.agent.lapLength - currDistance));
+				transform.position = new Vector3(transform.position.x, transform.position.y, GamePlay.agent.lapArch.position.z - (GamePlay.agent.lapLength - currDistance));
 			}
-			if (num3 > GamePlay.agent.lapLength - 300f)
+			if (lapRemaining > GamePlay.agent.lapLength - 300f)
 			{
-				base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, GamePlay.agent.lapArch.position.z + currDistance);
+				transform.position = new Vector3(transform.position.x, transform.position.y, GamePlay.agent.lapArch.position.z + currDistance);
 			}
 		}
 		else
 		{
 			// Away from the seam, z is simply the rival's lead over the player along the lap.
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, currDistance - GamePlay.player.currDistance);
+			transform.position = new Vector3(transform.position.x, transform.position.y, currDistance - GamePlay.player.currDistance);
 		}
 		if (GamePlay.agent.raceStatus != 0)
 		{
@@ -219,19 +219,19 @@ public class Opponent : Vehicle
 			}
 			// Lateral move stops once targetX is passed; targetX is reset to 0, which the
 			// lane-change timers treat as idle.
-			if (speed.x > 0f && base.transform.position.x < targetX)
+			if (speed.x > 0f && transform.position.x < targetX)
 			{
-				base.transform.position = new Vector3(base.transform.position.x + speed.x, base.transform.position.y, base.transform.position.z);
-				if (base.transform.position.x > targetX)
+				transform.position = new Vector3(transform.position.x + speed.x, transform.position.y, transform.position.z);
+				if (transform.position.x > targetX)
 				{
 					targetX = 0f;
 					speed.x = 0f;
 				}
 			}
-			if (speed.x < 0f && base.transform.position.x > targetX)
+			if (speed.x < 0f && transform.position.x > targetX)
 			{
-				base.transform.position = new Vector3(base.transform.position.x + speed.x, base.transform.position.y, base.transform.position.z);
-				if (base.transform.position.x < targetX)
+				transform.position = new Vector3(transform.position.x + speed.x, transform.position.y, transform.position.z);
+				if (transform.position.x < targetX)
 				{
 					targetX = 0f;
 					speed.x = 0f;
@@ -273,13 +273,13 @@ public class Opponent : Vehicle
 	/// </summary>
 	private void manageChasing()
 	{
-		float num = base.transform.position.z - GamePlay.player.transform.position.z;
-		if (rank <= 8 && rank == GamePlay.player.rank - 1 && chaseFlag == 0 && num <= 20f)
+		float leadOverPlayer = transform.position.z - GamePlay.player.transform.position.z;
+		if (rank <= 8 && rank == GamePlay.player.rank - 1 && chaseFlag == 0 && leadOverPlayer <= 20f)
 		{
 			chaseFlag = 1;
 			StartCoroutine(stopChasing());
 		}
-		if (base.transform.position.z < GamePlay.player.transform.position.z - 10f)
+		if (transform.position.z < GamePlay.player.transform.position.z - 10f)
 		{
 			chaseFlag = 0;
 		}
@@ -302,24 +302,24 @@ public class Opponent : Vehicle
 		Vector3 position2 = transform.position;
 		Vector3 origin = new Vector3(position2.x, position.y + 1f, position2.z);
 		Vector3 position3 = transform.position;
-		Vector3 origin2 = new Vector3(position3.x + GetComponent<Collider>().bounds.size.x - 0.05f, position.y + 1f, position3.z);
+		Vector3 rightOrigin = new Vector3(position3.x + GetComponent<Collider>().bounds.size.x - 0.05f, position.y + 1f, position3.z);
 		Vector3 position4 = transform.position;
-		Vector3 origin3 = new Vector3(position4.x - GetComponent<Collider>().bounds.size.x + 0.05f, position.y + 1f, position4.z);
+		Vector3 leftOrigin = new Vector3(position4.x - GetComponent<Collider>().bounds.size.x + 0.05f, position.y + 1f, position4.z);
 		Vector3 direction = transform.TransformDirection(Vector3.forward);
 		float maxDistance = 30f;
-		if (Physics.Raycast(origin, direction, out RaycastHit hitInfo, maxDistance) || Physics.Raycast(origin2, direction, out hitInfo, maxDistance) || Physics.Raycast(origin3, direction, out hitInfo, maxDistance))
+		if (Physics.Raycast(origin, direction, out RaycastHit hitInfo, maxDistance) || Physics.Raycast(rightOrigin, direction, out hitInfo, maxDistance) || Physics.Raycast(leftOrigin, direction, out hitInfo, maxDistance))
 		{
-			Opponent component = hitInfo.transform.GetComponent<Opponent>();
-			if (component != null)
+			Opponent opponentAhead = hitInfo.transform.GetComponent<Opponent>();
+			if (opponentAhead != null)
 			{
-				if (base.transform.position.x < component.transform.position.x)
+				if (base.transform.position.x < opponentAhead.transform.position.x)
 				{
-					targetX = component.transform.position.x - 3f;
+					targetX = opponentAhead.transform.position.x - 3f;
 					speed.x = -0.1f;
 				}
-				if (base.transform.position.x > component.transform.position.x)
+				if (base.transform.position.x > opponentAhead.transform.position.x)
 				{
-					targetX = component.transform.position.x + 3f;
+					targetX = opponentAhead.transform.position.x + 3f;
 					speed.x = 0.1f;
 				}
 			}
@@ -332,10 +332,10 @@ public class Opponent : Vehicle
 	/// </summary>
 	public void damageCar()
 	{
-		smokeEffect = UnityEngine.Object.Instantiate(crashEffect, new Vector3(base.transform.position.x, 1f, base.transform.position.z + 1f), Quaternion.identity) as Transform;
+		smokeEffect = UnityEngine.Object.Instantiate(crashEffect, new Vector3(transform.position.x, 1f, transform.position.z + 1f), Quaternion.identity) as Transform;
 		healthBar.parent.gameObject.SetActive(value: false);
-		smokeEffect.parent = base.transform;
-		base.transform.GetComponent<BoxCollider>().enabled = false;
+		smokeEffect.parent = transform;
+		transform.GetComponent<BoxCollider>().enabled = false;
 		pointer.gameObject.SetActive(value: false);
 		rankDot.color = Color.black;
 		rankDot.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
@@ -351,24 +351,24 @@ public class Opponent : Vehicle
 		{
 			return;
 		}
-		Vector3 vector = Vector3.zero;
+		Vector3 targetPosition = Vector3.zero;
 		if (rollFlag == 1)
 		{
-			vector = base.transform.position + new Vector3(1f, 2f, 3f);
+			targetPosition = transform.position + new Vector3(1f, 2f, 3f);
 		}
 		if (rollFlag == 2)
 		{
-			vector = base.transform.position + new Vector3(1f, 0.5f, 3f);
+			targetPosition = transform.position + new Vector3(1f, 0.5f, 3f);
 		}
 		if (rollFlag == 3)
 		{
-			vector = base.transform.position + new Vector3(1f, -0.5f, 3f);
+			targetPosition = transform.position + new Vector3(1f, -0.5f, 3f);
 		}
 		if (rollFlag == 4)
 		{
-			vector = base.transform.position + new Vector3(1f, -2f, 3f);
+			targetPosition = transform.position + new Vector3(1f, -2f, 3f);
 		}
-		iTween.MoveTo(base.gameObject, iTween.Hash("position", vector, "time", 0.5f, "easetype", iTween.EaseType.easeOutQuad, "oncomplete", "rollInAir", "oncompletetarget", base.gameObject));
+		iTween.MoveTo(gameObject, iTween.Hash("position", targetPosition, "time", 0.5f, "easetype", iTween.EaseType.easeOutQuad, "oncomplete", "rollInAir", "oncompletetarget", gameObject));
 		rollFlag++;
 	}
 
@@ -390,29 +390,29 @@ public class Opponent : Vehicle
 		}
 		// A type-1 rival more than 15 units behind the player respawns 600 to 1399 units ahead in
 		// a random lane. currDistance and distance move together so the catch-up stays consistent.
-		if (type == 1 && base.transform.position.z < -15f && !whetherOnBorder())
+		if (type == 1 && transform.position.z < -15f && !whetherOnBorder())
 		{
-			base.transform.position = new Vector3(UnityEngine.Random.Range(GamePlay.agent.minX, GamePlay.agent.maxX), base.transform.position.y, base.transform.position.z);
+			transform.position = new Vector3(UnityEngine.Random.Range(GamePlay.agent.minX, GamePlay.agent.maxX), transform.position.y, transform.position.z);
 			lap = GamePlay.player.lap;
-			int num = 600 + UnityEngine.Random.Range(0, 800);
-			currDistance = GamePlay.player.currDistance + (float)num;
-			distance = GamePlay.player.distance + (float)num;
+			int aheadBy = 600 + UnityEngine.Random.Range(0, 800);
+			currDistance = GamePlay.player.currDistance + aheadBy;
+			distance = GamePlay.player.distance + aheadBy;
 		}
 		// Pointer size grows with distance from the agent, 70 units per step, clamped to 1..4.
-		float num2 = (base.transform.position.z - GamePlay.agent.transform.position.z) / 70f;
-		if (num2 < 0f)
+		float pointerSize = (transform.position.z - GamePlay.agent.transform.position.z) / 70f;
+		if (pointerSize < 0f)
 		{
-			num2 = 0f - num2;
+			pointerSize = -pointerSize;
 		}
-		if (num2 < 1f)
+		if (pointerSize < 1f)
 		{
-			num2 = 1f;
+			pointerSize = 1f;
 		}
-		if (num2 > 4f)
+		if (pointerSize > 4f)
 		{
-			num2 = 4f;
+			pointerSize = 4f;
 		}
-		pointer.localScale = pointerScale * num2;
+		pointer.localScale = pointerScale * pointerSize;
 		pointer.Rotate(0f, 3f, 0f);
 		if (type != 1)
 		{
@@ -424,17 +424,17 @@ public class Opponent : Vehicle
 	{
 		// Type 0 recycles 400 to 1199 units ahead once 50 behind, restoring the material,
 		// collider, visibility and tilt left by damage.
-		if (type == 0 && base.transform.position.z < -50f && !whetherOnBorder())
+		if (type == 0 && transform.position.z < -50f && !whetherOnBorder())
 		{
-			base.transform.position = new Vector3(UnityEngine.Random.Range(GamePlay.agent.minX, GamePlay.agent.maxX), 0f, base.transform.position.z);
+			transform.position = new Vector3(UnityEngine.Random.Range(GamePlay.agent.minX, GamePlay.agent.maxX), 0f, transform.position.z);
 			lap = GamePlay.player.lap;
-			int num = 400 + UnityEngine.Random.Range(0, 800);
-			currDistance = GamePlay.player.currDistance + (float)num;
-			distance = GamePlay.player.distance + (float)num;
+			int aheadBy = 400 + UnityEngine.Random.Range(0, 800);
+			currDistance = GamePlay.player.currDistance + aheadBy;
+			distance = GamePlay.player.distance + aheadBy;
 			center.eulerAngles = Vector3.zero;
 			body.GetComponent<MeshRenderer>().material = actualMaterial;
-			base.transform.GetComponent<OppTextureManager>().setRandomTexture();
-			base.transform.GetComponent<BoxCollider>().enabled = true;
+			transform.GetComponent<OppTextureManager>().setRandomTexture();
+			transform.GetComponent<BoxCollider>().enabled = true;
 			showVehicle();
 			if (smokeEffect != null)
 			{
@@ -464,8 +464,8 @@ public class Opponent : Vehicle
 	/// </summary>
 	private bool whetherOnBorder()
 	{
-		float num = GamePlay.agent.lapLength - currDistance;
-		if (num > GamePlay.agent.lapLength - 300f || num < 300f)
+		float lapRemaining = GamePlay.agent.lapLength - currDistance;
+		if (lapRemaining > GamePlay.agent.lapLength - 300f || lapRemaining < 300f)
 		{
 			return true;
 		}
@@ -476,7 +476,7 @@ public class Opponent : Vehicle
 	{
 		// Positive when the rival trails the player, who gets a 10-unit allowance.
 		distanceFromPlayer = GamePlay.player.distance + 10f - distance;
-		float num = maxSpeed;
+		float targetSpeed = maxSpeed;
 		// Start boost at race start: up to 6x acceleration, capped at 5.5.
 		if (GamePlay.agent.raceStatus == 1 && isNitroAtStart)
 		{
@@ -517,11 +517,11 @@ public class Opponent : Vehicle
 		{
 			if (distanceFromPlayer < 0f)
 			{
-				num = maxSpeed - maxSpeed * (0f - distanceFromPlayer / 100f) * 1f;
+				targetSpeed = maxSpeed - maxSpeed * (-distanceFromPlayer / 100f) * 1f;
 			}
 			if (distanceFromPlayer > 0f)
 			{
-				num = maxSpeed + maxSpeed * (distanceFromPlayer / 100f) * 1f;
+				targetSpeed = maxSpeed + maxSpeed * (distanceFromPlayer / 100f) * 1f;
 			}
 
 		}
@@ -529,39 +529,39 @@ public class Opponent : Vehicle
 		{
 			if (distanceFromPlayer < 0f)
 			{
-				num = maxSpeed - maxSpeed * (0f - distanceFromPlayer / 100f) * 0.1f;
-				base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z - 0.1f);
+				targetSpeed = maxSpeed - maxSpeed * (-distanceFromPlayer / 100f) * 0.1f;
+				transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
 			}
 			if (distanceFromPlayer > 0f)
 			{
-				num = maxSpeed + maxSpeed * (distanceFromPlayer / 100f) * 0.1f;
-				base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z + 0.1f);
+				targetSpeed = maxSpeed + maxSpeed * (distanceFromPlayer / 100f) * 0.1f;
+				transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + 0.1f);
 			}
 		}
-		if (num < maxSpeed * 0.5f)
+		if (targetSpeed < maxSpeed * 0.5f)
 		{
-			num = maxSpeed * 0.5f;
+			targetSpeed = maxSpeed * 0.5f;
 		}
 		if (isKnockedOut == 1)
 		{
-			num = 0f;
+			targetSpeed = 0f;
 		}
 		// While chasing, a rival that would outrun its max matches the player's speed, with
 		// acceleration scaled up to reach it.
-		if (chaseFlag == 1 && maxSpeed < num)
+		if (chaseFlag == 1 && maxSpeed < targetSpeed)
 		{
-			num = GamePlay.player.speed.z * 1f;
-			acceleration = num * 0.03f;
+			targetSpeed = GamePlay.player.speed.z * 1f;
+			acceleration = targetSpeed * 0.03f;
 		}
 		if (chaseFlag == 0)
 		{
 			acceleration = maxSpeed * 0.003f;
 		}
-		if (speed.z < num && health > 0f)
+		if (speed.z < targetSpeed && health > 0f)
 		{
 			// Below 30% of the target it accelerates three times faster so it recovers quickly
 			// from hits and stops.
-			if (speed.z < num * 0.3f)
+			if (speed.z < targetSpeed * 0.3f)
 			{
 				speed.z += acceleration * 3f;
 			}
@@ -569,20 +569,20 @@ public class Opponent : Vehicle
 			{
 				speed.z += acceleration;
 			}
-			if (speed.z > num)
+			if (speed.z > targetSpeed)
 			{
-				speed.z = num;
+				speed.z = targetSpeed;
 			}
 		}
-		if (speed.z > num)
+		if (speed.z > targetSpeed)
 		{
 			speed.z -= acceleration * 3f;
-			if (speed.z < num)
+			if (speed.z < targetSpeed)
 			{
-				speed.z = num;
+				speed.z = targetSpeed;
 			}
 		}
-		if (GamePlay.agent.gameType == 4 && GamePlay.agent.winFlag == 1 && base.transform.position.z > GamePlay.player.transform.position.z)
+		if (GamePlay.agent.gameType == 4 && GamePlay.agent.winFlag == 1 && transform.position.z > GamePlay.player.transform.position.z)
 		{
 			speed.z = GamePlay.player.maxSpeed;
 		}
@@ -592,7 +592,7 @@ public class Opponent : Vehicle
 		{
 			rankDot.gameObject.AddComponent<UIFadeOut>().shouldScale = true;
 			isKnockedOut = 1;
-			base.transform.parent = null;
+			transform.parent = null;
 			GamePlay.agent.totalOpponents--;
 			GamePlay.agent.knockOutFlag = 0;
 			GamePlay.agent.popUpKOLabel();
@@ -601,8 +601,8 @@ public class Opponent : Vehicle
 
 	private void manageJump()
 	{
-		Vector3 forward = base.transform.TransformDirection(Vector3.forward);
-		Vector3 position = base.transform.position;
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		Vector3 position = transform.position;
 		Vector3 origin = new Vector3(position.x, position.y + 1f, position.z);
 		// Jump only when grounded (yVel 0) and a Hurdle is within 20 units.
 		if (Physics.Raycast(origin, forward, out RaycastHit hitInfo, 20f) && hitInfo.transform.tag == "Hurdle" && yVel == 0f)
@@ -610,8 +610,8 @@ public class Opponent : Vehicle
 			yVel = 0.35f;
 			body.GetComponent<OpponentAnimationHandling>().playJump();
 		}
-		base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + yVel, base.transform.position.z);
-		if (base.transform.position.y > 0f)
+		transform.position = new Vector3(transform.position.x, transform.position.y + yVel, transform.position.z);
+		if (transform.position.y > 0f)
 		{
 			// Gravity is scaled by deltaTime*60, about 0.01 per frame at 60 fps. The launch itself
 			// is not scaled.
@@ -620,7 +620,7 @@ public class Opponent : Vehicle
 		else if (yVel != 0f)
 		{
 			yVel = 0f;
-			base.transform.position = new Vector3(base.transform.position.x, 0f, base.transform.position.z);
+			transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
 		}
 	}
 
@@ -642,16 +642,16 @@ public class Opponent : Vehicle
 	{
 		// Wanders only while 5 to 85 units ahead and idle, moving toward a random x on the
 		// opposite side of centre.
-		if (base.transform.position.z > 5f && base.transform.position.z < 85f && distance > 100f && targetX == 0f)
+		if (transform.position.z > 5f && transform.position.z < 85f && distance > 100f && targetX == 0f)
 		{
-			if (base.transform.position.x > 0f)
+			if (transform.position.x > 0f)
 			{
-				targetX = UnityEngine.Random.Range(GamePlay.agent.minX, base.transform.position.x);
+				targetX = UnityEngine.Random.Range(GamePlay.agent.minX, transform.position.x);
 				speed.x = UnityEngine.Random.Range(-0.01f, -0.03f);
 			}
-			if (base.transform.position.x < 0f)
+			if (transform.position.x < 0f)
 			{
-				targetX = UnityEngine.Random.Range(base.transform.position.x, GamePlay.agent.maxX);
+				targetX = UnityEngine.Random.Range(transform.position.x, GamePlay.agent.maxX);
 				speed.x = UnityEngine.Random.Range(0.01f, 0.03f);
 			}
 		}
@@ -671,16 +671,16 @@ public class Opponent : Vehicle
 	{
 		// Wider window and faster sideways speed than timerFunction. x == 0 counts as the right
 		// side here, so a rival at centre still picks a target.
-		if (base.transform.position.z > -500f && base.transform.position.z < 150f && distance > 100f && targetX == 0f)
+		if (transform.position.z > -500f && transform.position.z < 150f && distance > 100f && targetX == 0f)
 		{
-			if (base.transform.position.x >= 0f)
+			if (transform.position.x >= 0f)
 			{
-				targetX = UnityEngine.Random.Range(GamePlay.agent.minX, base.transform.position.x);
+				targetX = UnityEngine.Random.Range(GamePlay.agent.minX, transform.position.x);
 				speed.x = UnityEngine.Random.Range(-0.08f, -0.05f);
 			}
-			if (base.transform.position.x < 0f)
+			if (transform.position.x < 0f)
 			{
-				targetX = UnityEngine.Random.Range(base.transform.position.x, GamePlay.agent.maxX);
+				targetX = UnityEngine.Random.Range(transform.position.x, GamePlay.agent.maxX);
 				speed.x = UnityEngine.Random.Range(0.05f, 0.08f);
 			}
 		}
@@ -688,19 +688,19 @@ public class Opponent : Vehicle
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Opponent component = other.transform.GetComponent<Opponent>();
+		Opponent otherOpponent = other.transform.GetComponent<Opponent>();
 		// Only the rear car of a pair reacts, dropping to a fraction of the front car's speed.
-		if (component != null && base.transform.position.z < component.transform.position.z)
+		if (otherOpponent != null && transform.position.z < otherOpponent.transform.position.z)
 		{
-			Transform transform = UnityEngine.Object.Instantiate(dashEffectPrefab, new Vector3(base.transform.position.x, 1f, base.transform.position.z + GetComponent<Collider>().bounds.size.z / 2f), Quaternion.identity) as Transform;
-			transform.parent = base.transform;
+			Transform dashEffect = UnityEngine.Object.Instantiate(dashEffectPrefab, new Vector3(transform.position.x, 1f, transform.position.z + GetComponent<Collider>().bounds.size.z / 2f), Quaternion.identity) as Transform;
+			dashEffect.parent = transform;
 			if (GamePlay.agent.gameType == 1 || GamePlay.agent.gameType == 2 || GamePlay.agent.gameType == 4)
 			{
-				speed.z = component.speed.z * 0.6f;
+				speed.z = otherOpponent.speed.z * 0.6f;
 			}
 			if (GamePlay.agent.gameType == 3)
 			{
-				speed.z = component.speed.z * 0.8f;
+				speed.z = otherOpponent.speed.z * 0.8f;
 			}
 		}
 		// Only checkpoints ahead of the player count; the collider is disabled so each one fires
