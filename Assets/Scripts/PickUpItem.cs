@@ -14,30 +14,30 @@ public class PickUpItem : Vehicle
         // Uses the same lap-seam placement as Opponent, so pickups line up across the wrap.
         if (GamePlay.agent.lapArch.position.z < 300f && GamePlay.agent.lapArch.position.z > 0f && whetherOnBorder())
         {
-            float num2 = GamePlay.agent.lapLength - currDistance;
-            if (num2 < 300f)
+            float lapRemaining = GamePlay.agent.lapLength - currDistance;
+            if (lapRemaining < 300f)
             {
-                base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, GamePlay.agent.lapArch.position.z - (GamePlay.agent.lapLength - currDistance));
+                transform.position = new Vector3(transform.position.x, transform.position.y, GamePlay.agent.lapArch.position.z - (GamePlay.agent.lapLength - currDistance));
             }
-            if (num2 > GamePlay.agent.lapLength - 300f)
+            if (lapRemaining > GamePlay.agent.lapLength - 300f)
             {
-                base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, GamePlay.agent.lapArch.position.z + currDistance);
+                transform.position = new Vector3(transform.position.x, transform.position.y, GamePlay.agent.lapArch.position.z + currDistance);
             }
         }
         else
         {
-            base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, currDistance - GamePlay.player.currDistance);
+            transform.position = new Vector3(transform.position.x, transform.position.y, currDistance - GamePlay.player.currDistance);
         }
         // Once more than 200 units behind, every child and its collider is re-enabled. This runs
         // on every frame while it stays there, so collected pickups reappear on the next lap.
-        if (base.transform.position.z < -200f)
+        if (transform.position.z < -200f)
         {
-            for (int i = 0; i < base.transform.childCount; i++)
+            for (int i = 0; i < transform.childCount; i++)
             {
-                base.transform.GetChild(i).gameObject.SetActive(true);
-                if (base.transform.GetChild(i).GetComponent<BoxCollider>() != null)
+                transform.GetChild(i).gameObject.SetActive(true);
+                if (transform.GetChild(i).GetComponent<BoxCollider>() != null)
                 {
-                    base.transform.GetChild(i).GetComponent<BoxCollider>().enabled = true;
+                    transform.GetChild(i).GetComponent<BoxCollider>().enabled = true;
                 }
             }
         }
@@ -45,8 +45,8 @@ public class PickUpItem : Vehicle
 
     private bool whetherOnBorder()
     {
-        float num = GamePlay.agent.lapLength - currDistance;
-        if (num > GamePlay.agent.lapLength - 300f || num < 300f)
+        float lapRemaining = GamePlay.agent.lapLength - currDistance;
+        if (lapRemaining > GamePlay.agent.lapLength - 300f || lapRemaining < 300f)
         {
             return true;
         }
