@@ -87,7 +87,7 @@ public class Player : Vehicle
 
 	public override void OnStart()
 	{
-		groundY = base.transform.position.y;
+		groundY = transform.position.y;
 		myCollider = GetComponent<Collider>();
 		textureIndex = 0;
 		setBodyTexture(plrBodyTexture[0]);
@@ -173,7 +173,7 @@ public class Player : Vehicle
 	private void manageSteering()
 	{
 		float share = speed.z / maxSpeed;
-		float x = base.transform.position.x + GamePlay.agent.inputHorizontal * steering * share * Time.deltaTime * 60f;
+		float x = transform.position.x + GamePlay.agent.inputHorizontal * steering * share * Time.deltaTime * 60f;
 		float minX = GamePlay.agent.minX;
 		float maxX = GamePlay.agent.maxX;
 		bool rails = (GamePlay.agent.gameType == 1 || GamePlay.agent.gameType == 2) && GamePlay.agent.raceStatus == 1 && reached == 0;
@@ -195,7 +195,7 @@ public class Player : Vehicle
 				x = maxX - railBounce;
 			}
 		}
-		base.transform.position = new Vector3(x, base.transform.position.y, base.transform.position.z);
+		transform.position = new Vector3(x, transform.position.y, transform.position.z);
 	}
 
 	/// <summary>
@@ -203,11 +203,11 @@ public class Player : Vehicle
 	/// </summary>
 	private void manageJump()
 	{
-		if (yVel == 0f && base.transform.position.y <= groundY)
+		if (yVel == 0f && transform.position.y <= groundY)
 		{
 			return;
 		}
-		float y = base.transform.position.y + yVel;
+		float y = transform.position.y + yVel;
 		if (y > groundY)
 		{
 			yVel -= gravity * Time.deltaTime * 60f;
@@ -217,7 +217,7 @@ public class Player : Vehicle
 			y = groundY;
 			yVel = 0f;
 		}
-		base.transform.position = new Vector3(base.transform.position.x, y, base.transform.position.z);
+		transform.position = new Vector3(transform.position.x, y, transform.position.z);
 	}
 
 	/// <summary>
@@ -317,7 +317,7 @@ public class Player : Vehicle
 		{
 			return;
 		}
-		if (yVel != 0f || base.transform.position.y > groundY)
+		if (yVel != 0f || transform.position.y > groundY)
 		{
 			return;
 		}
@@ -400,7 +400,7 @@ public class Player : Vehicle
 
 	private void hitOpponent(Opponent opponent, Collider other)
 	{
-		bool behind = base.transform.position.z < opponent.transform.position.z;
+		bool behind = transform.position.z < opponent.transform.position.z;
 		if (GamePlay.agent.gameType == 1 || GamePlay.agent.gameType == 2)
 		{
 			if (opponentHitFlag == 0)
@@ -490,7 +490,7 @@ public class Player : Vehicle
 	private void rollAway(Opponent opponent)
 	{
 		RollOn rollOn = opponent.GetComponent<RollOn>();
-		if (base.transform.position.x < opponent.transform.position.x)
+		if (transform.position.x < opponent.transform.position.x)
 		{
 			rollOn.rollRight();
 		}
