@@ -20,10 +20,10 @@ public class OppTextureManager : MonoBehaviour
 		}
 		// textureNumber is static and never reset here, so each instance takes the next lower
 		// index.
-		int num = MapManager.agent.policeModeTotalOpponents - textureNumber - 1;
-		print("Texrue...." + num);
+		int textureIndex = MapManager.agent.policeModeTotalOpponents - textureNumber - 1;
+		print("Texrue...." + textureIndex);
 		textureNumber++;
-		body.material.mainTexture = textures[num];
+		body.material.mainTexture = textures[textureIndex];
 	}
 
 	public void setRandomTexture()
