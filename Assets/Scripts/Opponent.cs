@@ -241,12 +241,12 @@ public class Opponent : Vehicle
 		if (GamePlay.agent.gameType == 3)
 		{
 			manageHPType();
-			manageTimer222();
+			manageFastTimer();
 		}
 		if (GamePlay.agent.gameType == 4)
 		{
 			manageSCType();
-			manageTimer222();
+			manageFastTimer();
 		}
 		manageChasing();
 	}
@@ -297,14 +297,10 @@ public class Opponent : Vehicle
 	/// </summary>
 	private void manageTrafficCollision()
 	{
-		Transform transform = base.transform;
 		Vector3 position = transform.position;
-		Vector3 position2 = transform.position;
-		Vector3 origin = new Vector3(position2.x, position.y + 1f, position2.z);
-		Vector3 position3 = transform.position;
-		Vector3 rightOrigin = new Vector3(position3.x + GetComponent<Collider>().bounds.size.x - 0.05f, position.y + 1f, position3.z);
-		Vector3 position4 = transform.position;
-		Vector3 leftOrigin = new Vector3(position4.x - GetComponent<Collider>().bounds.size.x + 0.05f, position.y + 1f, position4.z);
+		Vector3 origin = new Vector3(position.x, position.y + 1f, position.z);
+		Vector3 rightOrigin = new Vector3(position.x + GetComponent<Collider>().bounds.size.x - 0.05f, position.y + 1f, position.z);
+		Vector3 leftOrigin = new Vector3(position.x - GetComponent<Collider>().bounds.size.x + 0.05f, position.y + 1f, position.z);
 		Vector3 direction = transform.TransformDirection(Vector3.forward);
 		float maxDistance = 30f;
 		if (Physics.Raycast(origin, direction, out RaycastHit hitInfo, maxDistance) || Physics.Raycast(rightOrigin, direction, out hitInfo, maxDistance) || Physics.Raycast(leftOrigin, direction, out hitInfo, maxDistance))
@@ -312,12 +308,12 @@ public class Opponent : Vehicle
 			Opponent opponentAhead = hitInfo.transform.GetComponent<Opponent>();
 			if (opponentAhead != null)
 			{
-				if (base.transform.position.x < opponentAhead.transform.position.x)
+				if (transform.position.x < opponentAhead.transform.position.x)
 				{
 					targetX = opponentAhead.transform.position.x - 3f;
 					speed.x = -0.1f;
 				}
-				if (base.transform.position.x > opponentAhead.transform.position.x)
+				if (transform.position.x > opponentAhead.transform.position.x)
 				{
 					targetX = opponentAhead.transform.position.x + 3f;
 					speed.x = 0.1f;
@@ -657,17 +653,17 @@ public class Opponent : Vehicle
 		}
 	}
 
-	private void manageTimer222()
+	private void manageFastTimer()
 	{
 		timerDelay++;
 		if (timerDelay > 150)
 		{
 			timerDelay = 0;
-			timerFunction222();
+			fastTimerFunction();
 		}
 	}
 
-	private void timerFunction222()
+	private void fastTimerFunction()
 	{
 		// Wider window and faster sideways speed than timerFunction. x == 0 counts as the right
 		// side here, so a rival at centre still picks a target.
