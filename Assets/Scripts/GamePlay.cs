@@ -647,7 +647,7 @@ public class GamePlay : MonoBehaviour {
         animateWinEffect();
         animateWinEffect();
         yield return new WaitForSeconds(1f);
-        player.reached = 4;
+        player.reached = (int)Player.PlayerState.WON;
     }
 
     void animateWinEffect() {
@@ -791,7 +791,7 @@ public class GamePlay : MonoBehaviour {
             animateWinEffect();
             animateWinEffect();
             yield return new WaitForSeconds(1.5f);
-            player.reached = 4;
+            player.reached = (int)Player.PlayerState.WON;
             print("finish");
 
         }
@@ -866,9 +866,9 @@ public class GamePlay : MonoBehaviour {
         }
 
         if (gameType == 1 || gameType == 2) {
-            // In lap modes, reached == 2 shifts the later names up and puts the player in 16th
+            // In lap modes, reached == ENDED shifts the later names up and puts the player in 16th
             // place. This assumes namesAsPerPositions has at least 16 entries.
-            if (player.reached == 2) {
+            if (player.reached == (int)Player.PlayerState.ENDED) {
                 for (int i = player.rank - 1; i < 15; i++) {
                     RankPalletsManager.agent.namesAsPerPositions[i] = RankPalletsManager.agent.namesAsPerPositions[i + 1];
                 }
@@ -876,32 +876,32 @@ public class GamePlay : MonoBehaviour {
                 RankPalletsManager.agent.namesAsPerPositions[player.rank - 1] = player.name;
             }
         }
-        // Chase and smash modes have fixed ranks: 2 while playing, 1 on a win (reached 4), and 10
-        // on a loss (reached -4 or -5).
+        // Chase and smash modes have fixed ranks: 2 while playing, 1 on a win (WON), and 10
+        // on a loss (TIME_UP or BUSTED).
         if (gameType == 3) {
             player.rank = 2;
             if (targetOpponent != null) {
                 targetOpponent.GetComponent<Opponent>().rank = 1;
             }
 
-            if (player.reached == -4) {
+            if (player.reached == (int)Player.PlayerState.TIME_UP) {
                 player.rank = 10;
             }
-            if (player.reached == 4) {
+            if (player.reached == (int)Player.PlayerState.WON) {
                 player.rank = 1;
             }
         }
         if (gameType == 4) {
             player.rank = 2;
-            if (player.reached == -4) {
+            if (player.reached == (int)Player.PlayerState.TIME_UP) {
                 gameTime = 0;
                 player.rank = 10;
             }
-            if (player.reached == -5) {
+            if (player.reached == (int)Player.PlayerState.BUSTED) {
                 gameTime = 0;
                 player.rank = 10;
             }
-            if (player.reached == 4) {
+            if (player.reached == (int)Player.PlayerState.WON) {
                 player.rank = 1;
             }
         }

@@ -95,7 +95,7 @@ public class Vehicle : MonoBehaviour {
 						// past the last lap.
 						if (lap > GamePlay.agent.totalLaps && reached == 0 && isKnockedOut == 0){
 
-						reached = 1;
+						reached = (int)Player.PlayerState.REACHED;
 	
 						print ("reached...");
 
