@@ -66,8 +66,8 @@ public class Opponent : Vehicle
 		pointerScale = pointer.localScale;
 		if (GamePlay.agent.gameType != 3)
 		{
-			healthBar.parent.gameObject.SetActive(value: false);
-			pointer.gameObject.SetActive(value: false);
+			healthBar.parent.gameObject.SetActive(false);
+			pointer.gameObject.SetActive(false);
 		}
 		if (transform.GetComponent<RollOn>() != null)
 		{
@@ -329,10 +329,10 @@ public class Opponent : Vehicle
 	public void damageCar()
 	{
 		smokeEffect = UnityEngine.Object.Instantiate(crashEffect, new Vector3(transform.position.x, 1f, transform.position.z + 1f), Quaternion.identity) as Transform;
-		healthBar.parent.gameObject.SetActive(value: false);
+		healthBar.parent.gameObject.SetActive(false);
 		smokeEffect.parent = transform;
 		transform.GetComponent<BoxCollider>().enabled = false;
-		pointer.gameObject.SetActive(value: false);
+		pointer.gameObject.SetActive(false);
 		rankDot.color = Color.black;
 		rankDot.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 	}
@@ -441,8 +441,8 @@ public class Opponent : Vehicle
 
 	public void hideVehicle()
 	{
-		center.gameObject.SetActive(value: false);
-		shadow.gameObject.SetActive(value: false);
+		center.gameObject.SetActive(false);
+		shadow.gameObject.SetActive(false);
 		if (smokeEffect != null)
 		{
 			UnityEngine.Object.Destroy(smokeEffect.gameObject);
@@ -451,8 +451,8 @@ public class Opponent : Vehicle
 
 	public void showVehicle()
 	{
-		center.gameObject.SetActive(value: true);
-		shadow.gameObject.SetActive(value: true);
+		center.gameObject.SetActive(true);
+		shadow.gameObject.SetActive(true);
 	}
 
 	/// <summary>
